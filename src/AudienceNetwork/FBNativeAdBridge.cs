@@ -1,0 +1,16 @@
+using UnityEngine;
+using AOT;
+
+namespace AudienceNetwork
+{
+  internal delegate void FBNativeAdBridgeExternalCallback(int uniqueId);
+  public delegate void FBNativeAdBridgeCallback();
+
+  internal delegate void FBNativeAdBridgeErrorExternalCallback(int uniqueId, string error);
+  public delegate void FBNativeAdBridgeErrorCallback(string error);
+
+  /// <summary>
+  /// Reports only whether validation succeeded, with no error text.
+  /// </summary>
+  public delegate void FBNativeAdHandlerValidationCallback(bool success);
+}

@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Values start at 1, so a default 0 matches no size.
+/// </summary>
+public enum IronSourceBannerSize
+{
+    BANNER = 1,
+    LARGE_BANNER = 2,
+    RECTANGLE_BANNER = 3,
+    [Obsolete]
+    TABLET_BANNER = 4,
+    SMART_BANNER = 5,
+}

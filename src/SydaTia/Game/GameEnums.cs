@@ -110,12 +110,6 @@ namespace SydaTia.Game
         Ep_Foot,
     }
 
-    public enum MilkingGroupStateEnum
-    {
-        Milking,
-        Drying,
-    }
-
     public enum VehicleStateEnum
     {
         Waiting,

@@ -390,7 +390,7 @@ namespace SydaTia.Game
 			}
 			if ((int)DataClassHandler<GameData>.data.farmData.burstNum > 0)
 			{
-				if (TSingleton<FarmMgr>.S.CurGroup.cow.cowState == CowState.Empty)
+				if (TSingleton<FarmMgr>.S.CurGroup.cow.cowState == CowStateEnum.Resting)
 				{
 					TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("UseItem", "UseBurstItem");
 					TSingleton<FarmEvtMgr>.S.CheckEvt(TSingleton<FarmMgr>.S.CurGroupIndex, FarmEvtType.MilkBurst);

@@ -219,12 +219,12 @@ namespace SydaTia.Game
             switch (name)
             {
                 case "BugCleaner":
-                    m_Data.BuyGood((int)(GoodsType.BugClearner), 1);
+                    m_Data.BuyGood((int)(GoodsType.BugCleaner), 1);
                     TSingleton<FarmMgr>.S.ShowBugs(m_ID, false);
                     TSingleton<FarmEvtMgr>.S.UnRegisterEvt(m_ID, FarmEvtType.Bugs);
                     break;
                 case "ShitCleaner":
-                    m_Data.BuyGood((int)(GoodsType.ShitClearner), 1);
+                    m_Data.BuyGood((int)(GoodsType.ShitCleaner), 1);
                     TSingleton<FarmMgr>.S.ShowShit(m_ID, false);
                     TSingleton<FarmEvtMgr>.S.UnRegisterEvt(m_ID, FarmEvtType.Shit);
                     break;

@@ -96,9 +96,9 @@ namespace SydaTia.Game
         void OnRateButtonClick()
         {
             PlayerInfoMgr.AddCoins(10000000000000);
-            DataHandler.data.farmData.AddBurstNum(30);
-            DataHandler.data.farmData.AddDrierNum(30);
-            DataHandler.data.farmData.AddRecoverNum(30);
+            DataClassHandler<GameData>.data.farmData.AddBurstNum(30);
+            DataClassHandler<GameData>.data.farmData.AddDrierNum(30);
+            DataClassHandler<GameData>.data.farmData.AddRecoverNum(30);
         }
 
         protected override void OnPanelHideComplete()

@@ -270,6 +270,21 @@ namespace UnityEngine
 			return "clicked " + PathOf(go);
 		}
 
+		static Camera s_DefaultCamera;
+		/// <summary>Maps positions for the dump before the game has made its camera (at 0, 0, -10).</summary>
+		static Camera DefaultCamera
+		{
+			get
+			{
+				if (s_DefaultCamera == null)
+				{
+					s_DefaultCamera = new GameObject("DefaultCamera", false).AddComponent<Camera>();
+					s_DefaultCamera.transform.localPosition = new Vector3(0, 0, -10);
+				}
+				return s_DefaultCamera;
+			}
+		}
+
 		public static string Dump()
 		{
 			var sb = new StringBuilder();
@@ -281,6 +296,12 @@ namespace UnityEngine
 					var tm = g.GetComponent<TextMesh>();
 					if (t != null) sb.Append(" \"").Append(t.text).Append('"');
 					else if (tm != null) sb.Append(" \"").Append(tm.text).Append('"');
+					var cam = Camera.main ?? DefaultCamera;
+					if (cam != null && (g.GetComponent<BoxCollider>() != null || g.GetComponent<SpriteRenderer>() != null))
+					{
+						var sp = cam.WorldToScreenPoint(g.transform.position);
+						sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " @{0:F0},{1:F0}", sp.x, sp.y));
+					}
 					sb.Append('\n');
 				}
 			return sb.ToString();
@@ -302,7 +323,7 @@ namespace UnityEngine
 	{
 		internal static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral) return false;
 			if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
 			var t = f.FieldType;
 			return !typeof(Delegate).IsAssignableFrom(t) && !typeof(Events.UnityEventBase).IsAssignableFrom(t);

@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCaseOrderer("Tests.ByLineOrderer", "tests")]
+
+namespace Tests
+{
+    /// <summary>A test that runs in the order it is written in its class.</summary>
+    [XunitTestCaseDiscoverer("Xunit.Sdk.FactDiscoverer", "xunit.execution.{Platform}")]
+    public class StepAttribute : FactAttribute
+    {
+        public StepAttribute([CallerLineNumber] int line = 0) { }
+    }
+
+    public class ByLineOrderer : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => (int)t.TestMethod.Method.GetCustomAttributes(typeof(StepAttribute)).First().GetConstructorArguments().First());
+        }
+    }
+
+    /// <summary>Boots the game once through AppLoader, in a fresh GAME_DATA_DIR.</summary>
+    public class GameFixture
+    {
+        public readonly string DataDir;
+
+        public GameFixture()
+        {
+            DataDir = Path.Combine(Path.GetTempPath(), "dairy-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataDir);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+            Environment.SetEnvironmentVariable("GAME_WEB_HOST", "127.0.0.1:9");
+            new GameObject("AppLoader").AddComponent<AppLoader>();
+            for (int i = 0; i < 600 && TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel) == null; i++) EngineLoop.Frame();
+            EngineLoop.Wait(1f);
+        }
+
+        public static T Panel<T>(UIID id) where T : AbstractPanel { return TMonoSingleton<UIMgr>.S.FindPanel(id) as T; }
+        public static string Text(string path) { return EngineLoop.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+        public static BigInteger Coins { get { return PlayerInfoMgr.playerCoins; } }
+        public static FarmData Farm { get { return DataClassHandler<GameData>.data.farmData; } }
+        public static MilkingGroup Group { get { return TSingleton<FarmMgr>.S.CurGroup; } }
+
+        /// <summary>Sets the coins to n through the game's own AddCoins.</summary>
+        public static void SetCoins(long n)
+        {
+            PlayerInfoMgr.AddCoins(-1 * Coins);
+            PlayerInfoMgr.AddCoins(n);
+        }
+
+        /// <summary>Screen point of a world position (the game's camera at rest).</summary>
+        public static Vector3 ScreenOf(Vector3 world)
+        {
+            return TMonoSingleton<CameraControl>.S.gameplayCamera.WorldToScreenPoint(world);
+        }
+
+        /// <summary>Runs the host program with the commands on stdin and returns what it printed.</summary>
+        public static string RunHost(string dataDir, string commands)
+        {
+            var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"))
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
+            };
+            psi.Environment["GAME_DATA_DIR"] = dataDir;
+            psi.Environment["GAME_WEB_HOST"] = "127.0.0.1:9";
+            using (var p = Process.Start(psi))
+            {
+                p.StandardInput.Write(commands);
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture> { }
+}

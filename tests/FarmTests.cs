@@ -1,0 +1,108 @@
+using System;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Game")]
+    public class FarmTests
+    {
+        static void RunUntil(Func<bool> done, float maxSeconds)
+        {
+            for (int i = 0; i < maxSeconds * 60 && !done(); i++) EngineLoop.Frame();
+            Assert.True(done(), "not reached in " + maxSeconds + " s");
+        }
+
+        static void WaitMilking()
+        {
+            var g = GameFixture.Group;
+            RunUntil(() => g.cow.cowState == CowStateEnum.Milking && g.bucket.bucketState == BucketStateEnum.Milking && !g.cow.IsCowEmpty, 200);
+        }
+
+        [Step]
+        public void IdleMilkingFillsBucketsThatPayTheBucketPriceAndLoadTheTruck()
+        {
+            var g = GameFixture.Group;
+            double price = g.bucket.unitPrice;
+            Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.UnitPrice) * g.bucket.Capacity, price);
+            var coins = GameFixture.Coins;
+            int loaded = g.vehicle.bucketCount;
+            RunUntil(() => GameFixture.Coins > coins, 60);
+            Assert.Equal(coins + (long)price, GameFixture.Coins);
+            Assert.Equal(StringHelper.FormatBigMoney(GameFixture.Coins), GameFixture.Text("m_TxtGold"));
+
+            RunUntil(() => g.vehicle.vehicleState == VehicleStateEnum.Transiting, 120);
+            RunUntil(() => EngineLoop.Find("GamingPanel_CarImg") != null, 10);
+            Assert.EndsWith("s", GameFixture.Text("txtTime"));
+            RunUntil(() => g.vehicle.vehicleState == VehicleStateEnum.Waiting, 60);
+            Assert.True(g.vehicle.bucketCount < g.vehicle.bucketCapacity);
+        }
+
+        [Step]
+        public void EmptyCowRestsWithTheEmptyBodyAndMilksAgainWhenRefilled()
+        {
+            var g = GameFixture.Group;
+            RunUntil(() => g.cow.cowState == CowStateEnum.Resting, 300);
+            Assert.NotNull(EngineLoop.Find("Cow0(Clone)/BodyEmpty"));
+            Assert.Null(EngineLoop.Find("Cow0(Clone)/BodyNormal"));
+            RunUntil(() => g.cow.cowState != CowStateEnum.Resting, 120);
+            Assert.True(g.cow.Current > g.cow.Capacity * 0.95);
+        }
+
+        [Step]
+        public void TapOnTheCowMilksTheClickAmountAndTapBesideMilksNothing()
+        {
+            WaitMilking();
+            var g = GameFixture.Group;
+            Time.timeScale = 0f;
+            try
+            {
+                Vector3 at = GameFixture.ScreenOf(g.cow.transform.position);
+                double before = g.cow.Current;
+                double click = g.groupData.GetUpdateData(GroupUpgradeType.ClickMilk) + (int)g.GetSceneAttrByType(GroupUpgradeType.ClickMilk);
+                EngineLoop.Tap(at.x, at.y);
+                Assert.Equal(Math.Max(0, before - click), g.cow.Current, 3);
+                Assert.Equal(string.Format("{0:N0}", Math.Min(before, click)), EngineLoop.Find("PopMsgPanel/m_Root/m_Prefab(Clone)").GetComponent<UnityEngine.UI.Text>().text);
+
+                before = g.cow.Current;
+                EngineLoop.Tap(at.x + 400, at.y - 700);
+                Assert.Equal(before, g.cow.Current);
+
+                EngineLoop.Swipe(at.x, at.y, at.x + 300, at.y);
+                Assert.Equal(Math.Max(0, before - 2 * click), g.cow.Current, 3);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+        }
+
+        [Step]
+        public void TapOnARestingCowShowsCowUnavailable()
+        {
+            var g = GameFixture.Group;
+            g.cow.m_Current = 0;
+            EngineLoop.Frame();
+            Assert.Equal(CowStateEnum.Resting, g.cow.cowState);
+            Vector3 at = GameFixture.ScreenOf(g.cow.transform.position);
+            EngineLoop.Tap(at.x, at.y);
+            Assert.Equal(TDLanguageTable.Get("CowUnavailable"), GameFixture.Text("FloatMessagePanel/m_Item(Clone)"));
+            Assert.Equal(CowStateEnum.Resting, g.cow.cowState);
+        }
+
+        [Step]
+        public void TouchingALandedCoinCollectsItAtOnce()
+        {
+            var g = GameFixture.Group;
+            RunUntil(() => TSingleton<FarmMgr>.S.GroupMoneys.Count > 0, 120);
+            var coin = TSingleton<FarmMgr>.S.GroupMoneys[0];
+            var coins = GameFixture.Coins;
+            Vector3 at = GameFixture.ScreenOf(coin.transform.position);
+            EngineLoop.Tap(at.x, at.y);
+            EngineLoop.Wait(0.6f);
+            Assert.Equal(coins + (long)g.bucket.unitPrice, GameFixture.Coins);
+        }
+    }
+}

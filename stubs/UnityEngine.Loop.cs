@@ -265,7 +265,8 @@ namespace UnityEngine
 			var sel = go.GetComponent<UI.Selectable>();
 			if (sel == null) return "no button or toggle at " + path;
 			if (!sel.interactable) return "not interactable: " + path;
-			sel.OnPointerClick();
+			try { sel.OnPointerClick(); }
+			catch (Exception e) { Debug.LogException(e); }
 			Frame();
 			return "clicked " + PathOf(go);
 		}

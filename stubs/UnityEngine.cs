@@ -122,12 +122,13 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();
-			Collect(this, list, includeInactive);
+			Collect(this, list, includeInactive, true);
 			return list.ToArray();
 		}
-		static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
+		// Like Unity, the object asked is searched whatever its own activity; inactive children are not.
+		static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool first = false)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!includeInactive && !first && !go.m_ActiveSelf) return;
 			foreach (var c in go.m_Components) if (!c.m_Destroyed && c is T t) list.Add(t);
 			foreach (var child in go.transform.m_Children) Collect(child.gameObject, list, includeInactive);
 		}

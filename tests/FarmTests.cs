@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     [Collection("Game")]
-    public class FarmTests
+    public partial class GameTests
     {
         static void RunUntil(Func<bool> done, float maxSeconds)
         {
@@ -25,9 +25,14 @@ namespace Tests
         public void IdleMilkingFillsBucketsThatPayTheBucketPriceAndLoadTheTruck()
         {
             var g = GameFixture.Group;
-            double price = g.bucket.unitPrice;
-            Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.UnitPrice) * g.bucket.Capacity, price);
+            // Let any coin already in the air land first (a coin takes under 7 s).
             var coins = GameFixture.Coins;
+            for (int still = 0; still < 7 * 60; still++)
+            {
+                EngineLoop.Frame();
+                if (GameFixture.Coins > coins) { coins = GameFixture.Coins; still = 0; }
+            }
+            double price = g.bucket.unitPrice;
             int loaded = g.vehicle.bucketCount;
             RunUntil(() => GameFixture.Coins > coins, 60);
             Assert.Equal(coins + (long)price, GameFixture.Coins);

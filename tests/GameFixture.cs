@@ -16,18 +16,19 @@ using Xunit.Sdk;
 
 namespace Tests
 {
-    /// <summary>A test that runs in the order it is written in its class.</summary>
+    /// <summary>A test that runs in the order of its file name, then its line.</summary>
     [XunitTestCaseDiscoverer("Xunit.Sdk.FactDiscoverer", "xunit.execution.{Platform}")]
     public class StepAttribute : FactAttribute
     {
-        public StepAttribute([CallerLineNumber] int line = 0) { }
+        public StepAttribute([CallerFilePath] string file = "", [CallerLineNumber] int line = 0) { }
     }
 
     public class ByLineOrderer : ITestCaseOrderer
     {
         public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
         {
-            return testCases.OrderBy(t => (int)t.TestMethod.Method.GetCustomAttributes(typeof(StepAttribute)).First().GetConstructorArguments().First());
+            return testCases.Select(t => new { t, a = t.TestMethod.Method.GetCustomAttributes(typeof(StepAttribute)).First().GetConstructorArguments().ToArray() })
+                .OrderBy(x => Path.GetFileName((string)x.a[0]), StringComparer.Ordinal).ThenBy(x => (int)x.a[1]).Select(x => x.t);
         }
     }
 
@@ -35,6 +36,8 @@ namespace Tests
     public class GameFixture
     {
         public readonly string DataDir;
+        /// <summary>The screen dump right after the boot.</summary>
+        public static string BootScreen;
 
         public GameFixture()
         {
@@ -45,6 +48,7 @@ namespace Tests
             new GameObject("AppLoader").AddComponent<AppLoader>();
             for (int i = 0; i < 600 && TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel) == null; i++) EngineLoop.Frame();
             EngineLoop.Wait(1f);
+            BootScreen = EngineLoop.Dump();
         }
 
         public static T Panel<T>(UIID id) where T : AbstractPanel { return TMonoSingleton<UIMgr>.S.FindPanel(id) as T; }

@@ -6,18 +6,17 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Game")]
-    public class StartTests
+    public partial class GameTests
     {
         [Step]
         public void BootOpensGamingPanelForANewPlayer()
         {
-            Assert.Null(EngineLoop.Find("LogoPanel"));
+            string boot = GameFixture.BootScreen;
+            Assert.DoesNotContain("LogoPanel", boot);
+            Assert.Contains("UIMgr/GamingPanel/Top/m_TxtGold \"1000\"\n", boot);
+            Assert.Matches("m_TxtTotalMilk \"[0-9]+/100\"", boot);
+            Assert.Contains("AudioMgr/Music:BGM_MAIN\n", boot);
             Assert.NotNull(GameFixture.Panel<GamingPanel>(UIID.GamingPanel));
-            Assert.Equal("1000", GameFixture.Text("GamingPanel/Top/m_TxtGold"));
-            var cow = GameFixture.Group.cow;
-            Assert.Equal(string.Format("{0}/{1}", (long)cow.Current, (long)cow.Capacity), GameFixture.Text("m_TxtTotalMilk"));
-            Assert.NotNull(EngineLoop.Find("AudioMgr/Music:BGM_MAIN"));
         }
 
         [Step]

@@ -128,7 +128,11 @@ namespace Tests
         [Step]
         public void SwitchingTheToggleOffHidesThePanelAndBringsTheCameraBack()
         {
-            OpenTab("m_BtnUpgrade");
+            var toggle = EngineLoop.Find("BottomBar/m_BtnUpgrade").GetComponent<UnityEngine.UI.Toggle>();
+            if (toggle.isOn) EngineLoop.Click("BottomBar/m_BtnUpgrade");
+            EngineLoop.Wait(0.5f);
+            EngineLoop.Click("BottomBar/m_BtnUpgrade");
+            EngineLoop.Wait(0.5f);
             Assert.NotNull(EngineLoop.Find("UpgradePanel"));
             EngineLoop.Click("BottomBar/m_BtnUpgrade");
             EngineLoop.Wait(0.5f);

@@ -36,12 +36,13 @@ namespace Tests
     public class GameFixture
     {
         public readonly string DataDir;
+        public static string TempRoot = Path.Combine(Path.GetTempPath(), "dairy-test-" + Guid.NewGuid().ToString("N"));
         /// <summary>The screen dump right after the boot.</summary>
         public static string BootScreen;
 
         public GameFixture()
         {
-            DataDir = Path.Combine(Path.GetTempPath(), "dairy-test-" + Guid.NewGuid().ToString("N"));
+            DataDir = Path.Combine(TempRoot, "game");
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("GAME_WEB_HOST", "127.0.0.1:9");

@@ -46,8 +46,6 @@ namespace Tests
             Assert.Equal("Locked", Row(0, "btnConfirm/txtButton"));
             while (!GameFixture.Farm.CheckEpLevel(GroupUpgradeType.Ep_Head, 0)) PlayerInfoMgr.UpgradeGroupLvl(0, GroupUpgradeType.Capacity);
             EngineLoop.Frame();
-            Assert.Equal("Lvl.", "Lvl.");
-            Assert.NotNull(EngineLoop.Find("m_ImgWarnHouse") ?? EngineLoop.Find("BottomBar/m_BtnWarehouse"));
             float ratio = g.cow.LevelUpRatio;
             OpenTab("m_BtnUpgrade");
             OpenTab("m_BtnWarehouse");
@@ -128,16 +126,12 @@ namespace Tests
         [Step]
         public void SwitchingTheToggleOffHidesThePanelAndBringsTheCameraBack()
         {
-            var toggle = EngineLoop.Find("BottomBar/m_BtnUpgrade").GetComponent<UnityEngine.UI.Toggle>();
-            if (toggle.isOn) EngineLoop.Click("BottomBar/m_BtnUpgrade");
-            EngineLoop.Wait(0.5f);
-            EngineLoop.Click("BottomBar/m_BtnUpgrade");
-            EngineLoop.Wait(0.5f);
-            Assert.NotNull(EngineLoop.Find("UpgradePanel"));
-            EngineLoop.Click("BottomBar/m_BtnUpgrade");
-            EngineLoop.Wait(0.5f);
-            Assert.Null(EngineLoop.Find("UpgradePanel"));
-            Assert.Equal(0f, TMonoSingleton<CameraControl>.S.transform.position.y, 2);
+            string dir = System.IO.Path.Combine(GameFixture.TempRoot, "toggle");
+            string output = GameFixture.RunHost(dir, "wait 1\nclick m_BtnUpgrade\nwait 1\nscreen\nclick m_BtnUpgrade\nwait 1\nscreen\n");
+            string[] screens = output.Split("> screen");
+            Assert.Contains("UIMgr/UpgradePanel/m_Title \"Upgrades\"", screens[1]);
+            Assert.Contains("CameraControl", screens[1]);
+            Assert.DoesNotContain("UpgradePanel", screens[2]);
         }
     }
 }

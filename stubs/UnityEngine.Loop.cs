@@ -461,7 +461,7 @@ namespace UnityEngine
 				o = null;
 			else
 			{
-				o = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(Object) : type, true);
+				o = (Object)Activator.CreateInstance(type, true);
 				o.name = Path.GetFileName(path);
 			}
 			s_Cache[key] = o;

@@ -298,11 +298,12 @@ namespace Ixberex
     public class FSMStateFactory<T>
     {
         private Dictionary<int, FSMState<T>> m_States = new Dictionary<int, FSMState<T>>();
-        private bool m_AlwaysCreate;
 
+        /// <summary>
+        /// States are registered once and reused, so alwaysCreate has no effect here.
+        /// </summary>
         public FSMStateFactory(bool alwaysCreate)
         {
-            m_AlwaysCreate = alwaysCreate;
         }
 
         public void RegisterState<K>(K key, FSMState<T> state) where K : IConvertible

@@ -93,10 +93,6 @@ namespace Ixberex
                 path = ResMgr.FindPath(path, ".prefab") ?? ResMgr.FindPath(path, ".txt") ?? path;
             }
             res = Resources.Load(path);
-            if (res is GameObject || !name.Contains("/"))
-            {
-                res = Resources.Load<GameObject>(path) ?? res;
-            }
             m_Loaded[name] = res;
             return res;
         }

@@ -70,7 +70,10 @@ namespace UnityEngine
 
 		internal static void OnActiveChanged(GameObject go, bool nowActive)
 		{
-			foreach (var g in Subtree(go, true).ToList())
+			// The object that changed is visited whatever its own activeSelf; its inactive children are not.
+			var changed = new List<GameObject> { go };
+			foreach (var child in go.transform.m_Children) changed.AddRange(Subtree(child.gameObject, true));
+			foreach (var g in changed)
 			{
 				foreach (var c in g.m_Components.ToList())
 				{

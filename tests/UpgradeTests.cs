@@ -111,7 +111,7 @@ namespace Tests
             Assert.Equal(10000 + gold, (long)GameFixture.Coins);
 
             EngineLoop.Click("item4/btnConfirm");
-            Assert.True((long)GameFixture.Coins <= 10000 + gold - 5000);
+            Assert.Equal(10000 + gold - 5000, (long)GameFixture.Coins);
             Assert.Equal("Unlocked", Row(4, "btnConfirm/txtButton"));
             Assert.False(TSingleton<FarmEvtMgr>.S._dictMilkingEvts[0].ContainsKey((int)FarmEvtType.Bugs));
 
@@ -132,6 +132,14 @@ namespace Tests
             Assert.Contains("UIMgr/UpgradePanel/m_Title \"Upgrades\"", screens[1]);
             Assert.Contains("CameraControl", screens[1]);
             Assert.DoesNotContain("UpgradePanel", screens[2]);
+
+            var camera = TMonoSingleton<CameraControl>.S.transform;
+            OpenTab("m_BtnUpgrade");
+            Assert.Equal(-1.3f, camera.position.y, 2);
+            EngineLoop.Click("BottomBar/m_BtnUpgrade");
+            EngineLoop.Wait(0.5f);
+            Assert.Null(EngineLoop.Find("UpgradePanel"));
+            Assert.Equal(0f, camera.position.y, 2);
         }
     }
 }

@@ -45,7 +45,8 @@ namespace Tests
             OpenTab("m_BtnWarehouse");
             Assert.Equal("Locked", Row(0, "btnConfirm/txtButton"));
             while (!GameFixture.Farm.CheckEpLevel(GroupUpgradeType.Ep_Head, 0)) PlayerInfoMgr.UpgradeGroupLvl(0, GroupUpgradeType.Capacity);
-            EngineLoop.Frame();
+            EngineLoop.Wait(2.2f);
+            Assert.NotNull(EngineLoop.Find("m_BtnWarehouse/m_ImgWarnHouse"));
             float ratio = g.cow.LevelUpRatio;
             OpenTab("m_BtnUpgrade");
             OpenTab("m_BtnWarehouse");
@@ -55,6 +56,8 @@ namespace Tests
             var skin = g.cow.transform.Find(g.cow.cowState == CowStateEnum.Resting ? "BodyEmpty" : "BodyNormal").GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.Skin;
             Assert.True(skin.AttachmentCount > 0);
             Assert.Equal("Lvl.1", Row(0, "LvlBadge/txtLvl"));
+            Assert.Equal("Locked", Row(0, "btnConfirm/txtButton"));
+            Assert.Null(EngineLoop.Find("m_BtnWarehouse/m_ImgWarnHouse"));
         }
 
         [Step]

@@ -58,6 +58,14 @@ namespace Tests
         public static FarmData Farm { get { return DataClassHandler<GameData>.data.farmData; } }
         public static MilkingGroup Group { get { return TSingleton<FarmMgr>.S.CurGroup; } }
 
+        /// <summary>Runs a with the game's time stopped, so no coin lands meanwhile.</summary>
+        public static void Frozen(Action a)
+        {
+            Time.timeScale = 0f;
+            try { a(); }
+            finally { Time.timeScale = 1f; }
+        }
+
         /// <summary>Sets the coins to n through the game's own AddCoins.</summary>
         public static void SetCoins(long n)
         {

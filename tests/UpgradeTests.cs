@@ -19,22 +19,25 @@ namespace Tests
         [Step]
         public void MilkingUpgradeTakesThePriceAndTheBucketUsesTheNewVolume()
         {
-            var g = GameFixture.Group;
-            GameFixture.SetCoins(1000);
-            OpenTab("m_BtnUpgrade");
-            Assert.Equal("Upgrades", GameFixture.Text("UpgradePanel/m_Title"));
-            var price = g.groupData.GetUpdatePrice(GroupUpgradeType.BucketVolume);
-            int lvl = PlayerInfoMgr.GetGroupUpgradeLvl(0, GroupUpgradeType.BucketVolume);
-            Assert.Equal(StringHelper.FormatBigMoney(price), Row(6, "btnConfirm/txtButton"));
-            EngineLoop.Click("item6/btnConfirm");
-            Assert.Equal(1000 - (long)price, (long)GameFixture.Coins);
-            Assert.Equal(lvl + 1, PlayerInfoMgr.GetGroupUpgradeLvl(0, GroupUpgradeType.BucketVolume));
-            Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.BucketVolume) + (int)g.GetSceneAttrByType(GroupUpgradeType.BucketVolume), g.bucket.Capacity);
-            Assert.Equal("Lvl." + (lvl + 2), Row(6, "LvlBadge/txtLvl"));
+            GameFixture.Frozen(() =>
+            {
+                var g = GameFixture.Group;
+                GameFixture.SetCoins(1000);
+                OpenTab("m_BtnUpgrade");
+                Assert.Equal("Upgrades", GameFixture.Text("UpgradePanel/m_Title"));
+                var price = g.groupData.GetUpdatePrice(GroupUpgradeType.BucketVolume);
+                int lvl = PlayerInfoMgr.GetGroupUpgradeLvl(0, GroupUpgradeType.BucketVolume);
+                Assert.Equal(StringHelper.FormatBigMoney(price), Row(6, "btnConfirm/txtButton"));
+                EngineLoop.Click("item6/btnConfirm");
+                Assert.Equal(1000 - (long)price, (long)GameFixture.Coins);
+                Assert.Equal(lvl + 1, PlayerInfoMgr.GetGroupUpgradeLvl(0, GroupUpgradeType.BucketVolume));
+                Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.BucketVolume) + (int)g.GetSceneAttrByType(GroupUpgradeType.BucketVolume), g.bucket.Capacity);
+                Assert.Equal("Lvl." + (lvl + 2), Row(6, "LvlBadge/txtLvl"));
 
-            GameFixture.SetCoins(0);
-            Assert.StartsWith("not interactable", EngineLoop.Click("item6/btnConfirm"));
-            Assert.Equal(0, (long)GameFixture.Coins);
+                GameFixture.SetCoins(0);
+                Assert.StartsWith("not interactable", EngineLoop.Click("item6/btnConfirm"));
+                Assert.Equal(0, (long)GameFixture.Coins);
+            });
         }
 
         [Step]
@@ -63,20 +66,23 @@ namespace Tests
         [Step]
         public void BuildingsArePlacedAndThenReadUnlocked()
         {
-            var g = GameFixture.Group;
-            GameFixture.SetCoins(100000);
-            OpenTab("m_BtnBuild");
-            for (int i = 0; i < 4; i++)
+            GameFixture.Frozen(() =>
             {
-                var conf = TDGoodsTable.GetGoodConfByName(TDSceneItemsTable.GetData(i).itemName);
-                var coins = GameFixture.Coins;
-                EngineLoop.Click("item" + i + "/btnConfirm");
-                Assert.Equal((long)coins - (long)conf.numPrice, (long)GameFixture.Coins);
-                Assert.Equal("Unlocked", Row(i, "btnConfirm/txtButton"));
-                Assert.NotNull(EngineLoop.Find("MilkingGroup0(Clone)/" + conf.goodId));
-            }
-            Assert.True(g.IsSceneItemsAllBuit());
-            Assert.Equal(20, (int)g.GetSceneAttrByType(GroupUpgradeType.Capacity));
+                var g = GameFixture.Group;
+                GameFixture.SetCoins(100000);
+                OpenTab("m_BtnBuild");
+                for (int i = 0; i < 4; i++)
+                {
+                    var conf = TDGoodsTable.GetGoodConfByName(TDSceneItemsTable.GetData(i).itemName);
+                    var coins = GameFixture.Coins;
+                    EngineLoop.Click("item" + i + "/btnConfirm");
+                    Assert.Equal((long)coins - (long)conf.numPrice, (long)GameFixture.Coins);
+                    Assert.Equal("Unlocked", Row(i, "btnConfirm/txtButton"));
+                    Assert.NotNull(EngineLoop.Find("MilkingGroup0(Clone)/" + conf.goodId));
+                }
+                Assert.True(g.IsSceneItemsAllBuit());
+                Assert.Equal(20, (int)g.GetSceneAttrByType(GroupUpgradeType.Capacity));
+            });
         }
 
         [Step]
@@ -101,22 +107,25 @@ namespace Tests
         [Step]
         public void ShopGrantsAdGoldButIapAnswersUnpaidAndTheCleanerEndsMosquitoes()
         {
-            GameFixture.SetCoins(10000);
-            OpenTab("m_BtnStore");
-            long gold = TMonoSingleton<GameplayMgr>.S.GetBaseRewardMoney() * 600;
-            EngineLoop.Click("item0/btnConfirm");
-            EngineLoop.Frames(3);
-            Assert.Equal(10000 + gold, (long)GameFixture.Coins);
+            GameFixture.Frozen(() =>
+            {
+                GameFixture.SetCoins(10000);
+                OpenTab("m_BtnStore");
+                long gold = TMonoSingleton<GameplayMgr>.S.GetBaseRewardMoney() * 600;
+                EngineLoop.Click("item0/btnConfirm");
+                EngineLoop.Frames(3);
+                Assert.Equal(10000 + gold, (long)GameFixture.Coins);
 
-            Assert.Equal("$0.99", Row(5, "btnConfirm/txtButton"));
-            EngineLoop.Click("item5/btnConfirm");
-            EngineLoop.Frames(3);
-            Assert.Equal(10000 + gold, (long)GameFixture.Coins);
+                Assert.Equal("$0.99", Row(5, "btnConfirm/txtButton"));
+                EngineLoop.Click("item5/btnConfirm");
+                EngineLoop.Frames(3);
+                Assert.Equal(10000 + gold, (long)GameFixture.Coins);
 
-            EngineLoop.Click("item4/btnConfirm");
-            Assert.Equal(10000 + gold - 5000, (long)GameFixture.Coins);
-            Assert.Equal("Unlocked", Row(4, "btnConfirm/txtButton"));
-            Assert.False(TSingleton<FarmEvtMgr>.S._dictMilkingEvts[0].ContainsKey((int)FarmEvtType.Bugs));
+                EngineLoop.Click("item4/btnConfirm");
+                Assert.Equal(10000 + gold - 5000, (long)GameFixture.Coins);
+                Assert.Equal("Unlocked", Row(4, "btnConfirm/txtButton"));
+                Assert.False(TSingleton<FarmEvtMgr>.S._dictMilkingEvts[0].ContainsKey((int)FarmEvtType.Bugs));
+            });
 
             int burst = GameFixture.Farm.burstNum;
             EngineLoop.Click("item1/btnConfirm");

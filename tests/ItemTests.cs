@@ -88,6 +88,15 @@ namespace Tests
             g.vehicle.vehicleState = VehicleStateEnum.Waiting;
             Assert.Equal(TDLanguageTable.Get("NotReady"), GameFixture.Text("FloatMessagePanel/m_Item(Clone)"));
             Assert.Equal(1, (int)farm.drierNum);
+
+            farm.AddDrierNum(-1);
+            g.cow.m_Current = g.cow.Capacity;
+            for (int i = 0; i < 200 * 60 && !(g.cow.cowState == CowStateEnum.Milking && g.vehicle.vehicleState == VehicleStateEnum.Waiting); i++) EngineLoop.Frame();
+            EngineLoop.Click("m_BtnToEmpty");
+            EngineLoop.Frames(2);
+            Assert.Equal(CowStateEnum.Drying, g.cow.cowState);
+            Assert.Equal(0, (int)farm.drierNum);
+            for (int i = 0; i < 20 * 60 && g.cow.cowState == CowStateEnum.Drying; i++) EngineLoop.Frame();
         }
 
         [Step]

@@ -15,6 +15,21 @@ namespace Tests
             Assert.True(done(), "not reached in " + maxSeconds + " s");
         }
 
+        /// <summary>A screen point on the cow's collider that a mosquito's collider does not cover.</summary>
+        static Vector3 CowPoint()
+        {
+            var cow = GameFixture.Group.cow.GetComponent<BoxCollider>();
+            var mosquito = GameFixture.Group.Mosquito;
+            Vector3 c = cow.transform.TransformPoint(cow.center);
+            foreach (var d in new[] { Vector3.zero, new Vector3(-1.3f, 1.3f, 0), new Vector3(1.3f, 1.3f, 0), new Vector3(-1.3f, -1.3f, 0), new Vector3(1.3f, -1.3f, 0) })
+            {
+                Vector3 p = c + d;
+                bool covered = mosquito.gameObject.activeInHierarchy && Mathf.Abs(mosquito.transform.position.x - p.x) <= 0.6f && Mathf.Abs(mosquito.transform.position.y - p.y) <= 0.6f;
+                if (!covered) return GameFixture.ScreenOf(p);
+            }
+            throw new Exception("the mosquito covers the cow");
+        }
+
         static void WaitMilking()
         {
             var g = GameFixture.Group;
@@ -64,7 +79,7 @@ namespace Tests
             Time.timeScale = 0f;
             try
             {
-                Vector3 at = GameFixture.ScreenOf(g.cow.transform.position);
+                Vector3 at = CowPoint();
                 double before = g.cow.Current;
                 double click = g.groupData.GetUpdateData(GroupUpgradeType.ClickMilk) + (int)g.GetSceneAttrByType(GroupUpgradeType.ClickMilk);
                 EngineLoop.Tap(at.x, at.y);
@@ -91,7 +106,7 @@ namespace Tests
             g.cow.m_Current = 0;
             EngineLoop.Frame();
             Assert.Equal(CowStateEnum.Resting, g.cow.cowState);
-            Vector3 at = GameFixture.ScreenOf(g.cow.transform.position);
+            Vector3 at = CowPoint();
             EngineLoop.Tap(at.x, at.y);
             Assert.Equal(TDLanguageTable.Get("CowUnavailable"), GameFixture.Text("FloatMessagePanel/m_Item(Clone)"));
             Assert.Equal(CowStateEnum.Resting, g.cow.cowState);
@@ -101,8 +116,9 @@ namespace Tests
         public void TouchingALandedCoinCollectsItAtOnce()
         {
             var g = GameFixture.Group;
-            RunUntil(() => TSingleton<FarmMgr>.S.GroupMoneys.Count > 0, 120);
-            var coin = TSingleton<FarmMgr>.S.GroupMoneys[0];
+            Func<GameObject> landed = () => TSingleton<FarmMgr>.S.GroupMoneys.Find(m => m.activeInHierarchy && m.name.StartsWith("FlyMoney_Big"));
+            RunUntil(() => landed() != null, 120);
+            var coin = landed();
             var coins = GameFixture.Coins;
             Vector3 at = GameFixture.ScreenOf(coin.transform.position);
             EngineLoop.Tap(at.x, at.y);

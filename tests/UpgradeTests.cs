@@ -96,6 +96,7 @@ namespace Tests
             EngineLoop.Click("item1/btnConfirm");
             EngineLoop.Wait(1f);
             Assert.Equal(2, TSingleton<FarmMgr>.S.CurGroupCount);
+            Assert.True(new UserTagsCheckTrigger().isReady);
             Assert.Equal(1, TSingleton<FarmMgr>.S.CurGroupIndex);
             Assert.True(EngineLoop.Find("m_ToggleGrp").transform.childCount >= 3);
 

@@ -210,7 +210,8 @@ namespace UnityEngine
 		public static void Pause(bool paused)
 		{
 			foreach (var b in s_Behaviours.ToList()) if (!b.m_Destroyed) Call(b, "OnApplicationPause", paused);
-			Frame();
+			// A paused application runs no frames until it resumes.
+			if (!paused) Frame();
 		}
 
 		public static void Key(string name)

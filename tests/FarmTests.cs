@@ -30,6 +30,18 @@ namespace Tests
             throw new Exception("the mosquito covers the cow");
         }
 
+        /// <summary>Runs until no coin has arrived for 7 s (a coin lands within that), returns the coins.</summary>
+        static BigInteger LetCoinsLand()
+        {
+            var coins = GameFixture.Coins;
+            for (int still = 0; still < 7 * 60; still++)
+            {
+                EngineLoop.Frame();
+                if (GameFixture.Coins > coins) { coins = GameFixture.Coins; still = 0; }
+            }
+            return coins;
+        }
+
         static void WaitMilking()
         {
             var g = GameFixture.Group;
@@ -40,13 +52,7 @@ namespace Tests
         public void IdleMilkingFillsBucketsThatPayTheBucketPriceAndLoadTheTruck()
         {
             var g = GameFixture.Group;
-            // Let any coin already in the air land first (a coin takes under 7 s).
-            var coins = GameFixture.Coins;
-            for (int still = 0; still < 7 * 60; still++)
-            {
-                EngineLoop.Frame();
-                if (GameFixture.Coins > coins) { coins = GameFixture.Coins; still = 0; }
-            }
+            var coins = LetCoinsLand();
             double price = g.bucket.unitPrice;
             int loaded = g.vehicle.bucketCount;
             RunUntil(() => GameFixture.Coins > coins, 60);

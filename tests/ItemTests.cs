@@ -68,14 +68,14 @@ namespace Tests
             var g = GameFixture.Group;
             var farm = GameFixture.Farm;
             farm.AddDrierNum(1 - farm.drierNum);
-            for (int i = 0; i < 200 * 60 && !(g.cow.cowState == CowStateEnum.Milking && g.vehicle.vehicleState == VehicleStateEnum.Waiting); i++) EngineLoop.Frame();
+            RunUntil(() => g.cow.cowState == CowStateEnum.Milking && g.vehicle.vehicleState == VehicleStateEnum.Waiting, 200);
             int loaded = g.vehicle.bucketCount;
             EngineLoop.Click("m_BtnToEmpty");
             Assert.Equal(CowStateEnum.Drying, g.cow.cowState);
             Assert.Equal(0, (int)farm.drierNum);
             Assert.True(Active("AudioMgr/Sound:sfx_dry"));
             Assert.NotEmpty(EZCameraShake.CameraShaker.Instance.ShakeInstances);
-            for (int i = 0; i < 20 * 60 && g.cow.cowState == CowStateEnum.Drying; i++) EngineLoop.Frame();
+            RunUntil(() => g.cow.cowState != CowStateEnum.Drying, 20);
             Assert.Equal(0, g.cow.Current);
             Assert.True(g.vehicle.bucketCount > loaded);
             Assert.False(Active("AudioMgr/Sound:sfx_dry"));
@@ -91,12 +91,12 @@ namespace Tests
 
             farm.AddDrierNum(-1);
             g.cow.m_Current = g.cow.Capacity;
-            for (int i = 0; i < 200 * 60 && !(g.cow.cowState == CowStateEnum.Milking && g.vehicle.vehicleState == VehicleStateEnum.Waiting); i++) EngineLoop.Frame();
+            RunUntil(() => g.cow.cowState == CowStateEnum.Milking && g.vehicle.vehicleState == VehicleStateEnum.Waiting, 200);
             EngineLoop.Click("m_BtnToEmpty");
             EngineLoop.Frames(2);
             Assert.Equal(CowStateEnum.Drying, g.cow.cowState);
             Assert.Equal(0, (int)farm.drierNum);
-            for (int i = 0; i < 20 * 60 && g.cow.cowState == CowStateEnum.Drying; i++) EngineLoop.Frame();
+            RunUntil(() => g.cow.cowState != CowStateEnum.Drying, 20);
         }
 
         [Step]
@@ -123,8 +123,7 @@ namespace Tests
         public void MosquitoSlowsTheCowUntilATapKillsItForItsCoins()
         {
             var g = GameFixture.Group;
-            for (int i = 0; i < 70 * 60 && !g.Mosquito.State; i++) EngineLoop.Frame();
-            Assert.True(g.Mosquito.State);
+            RunUntil(() => g.Mosquito.State, 70);
             EngineLoop.Frame();
             Assert.Equal(0.8f, g.ProductRatio, 3);
             EngineLoop.Wait(1f);
@@ -132,12 +131,7 @@ namespace Tests
 
             // Keep buckets from pouring and let coins already in the air land.
             RestingCow();
-            var coins = GameFixture.Coins;
-            for (int still = 0; still < 7 * 60; still++)
-            {
-                EngineLoop.Frame();
-                if (GameFixture.Coins > coins) { coins = GameFixture.Coins; still = 0; }
-            }
+            var coins = LetCoinsLand();
             Vector3 at = GameFixture.ScreenOf(g.Mosquito.transform.position);
             EngineLoop.Tap(at.x, at.y);
             Assert.False(g.Mosquito.State);
@@ -153,8 +147,7 @@ namespace Tests
         public void DisinsectionButtonKillsTheNextMosquito()
         {
             var g = GameFixture.Group;
-            for (int i = 0; i < 70 * 60 && !g.Mosquito.State; i++) EngineLoop.Frame();
-            Assert.True(g.Mosquito.State);
+            RunUntil(() => g.Mosquito.State, 70);
             EngineLoop.Click("m_BtnDisinsection");
             Assert.False(g.Mosquito.State);
             Assert.Contains("CleanerClicked value=0", Firebase.Analytics.FirebaseAnalytics.LoggedEvents);

@@ -1,5 +1,6 @@
 // The host: makes the first scene's one object (AppLoader), runs frames and reads commands from
 // stdin: wait SECONDS, tap X Y, swipe X1 Y1 X2 Y2, click PATH, key NAME, pause, resume, screen.
+// The end of input quits the application.
 using System;
 using System.Globalization;
 using SydaTia.Game;
@@ -26,6 +27,8 @@ public static class Program
 				Console.WriteLine("bad command: " + line.Trim() + " (" + e.Message + ")");
 			}
 		}
+		// The end of input is the player leaving.
+		Application.Quit();
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -35,7 +35,6 @@ namespace DG.Tweening
 		internal Action m_Capture;
 		internal Action<float> m_Apply;
 
-		public bool IsActive() { return !m_Killed; }
 		public float Duration() { return m_Duration; }
 
 		public void Kill(bool complete = false)
@@ -210,10 +209,7 @@ namespace DG.Tweening
 	{
 		public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 
-		public static Tweener DOMove(this Transform t, Vector3 to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.position, v => t.position = v, a => to, d); }
-		public static Tweener DOMoveX(this Transform t, float to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.position, v => t.position = v, a => new Vector3(to, a.y, a.z), d); }
 		public static Tweener DOMoveY(this Transform t, float to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.position, v => t.position = v, a => new Vector3(a.x, to, a.z), d); }
-		public static Tweener DOMoveZ(this Transform t, float to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.position, v => t.position = v, a => new Vector3(a.x, a.y, to), d); }
 		public static Tweener DOLocalMove(this Transform t, Vector3 to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.localPosition, v => t.localPosition = v, a => to, d); }
 		public static Tweener DOLocalMoveX(this Transform t, float to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.localPosition, v => t.localPosition = v, a => new Vector3(to, a.y, a.z), d); }
 		public static Tweener DOLocalMoveY(this Transform t, float to, float d, bool snapping = false) { return DOTween.Vector(t, () => t.localPosition, v => t.localPosition = v, a => new Vector3(a.x, to, a.z), d); }

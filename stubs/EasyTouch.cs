@@ -11,7 +11,6 @@ namespace HedgehogTeam.EasyTouch
 		public Vector2 deltaPosition;
 		public Vector2 swipeVector;
 		public bool isOverGui;
-		public int fingerIndex;
 
 		public Vector3 GetTouchToWorldPoint(float z)
 		{

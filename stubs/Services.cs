@@ -42,7 +42,6 @@ namespace UnityEngine.Advertisements
 	{
 		public static bool isInitialized { get; private set; }
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; Debug.Log("Ads stand-in: initialized"); }
-		public static bool IsReady(string placementId) { return true; }
 		public static void Show(string placementId, ShowOptions options)
 		{
 			Debug.Log("Ads stand-in: showing " + placementId);
@@ -79,19 +78,6 @@ namespace Facebook.Unity
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return false; } }
 		public static void Init(Action onInit) { IsInitialized = true; if (onInit != null) onInit(); }
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<bool> callback)
-		{
-			Debug.Log("Facebook stand-in: login refused");
-			if (callback != null) callback(false);
-		}
-	}
-}
-
-namespace Firebase
-{
-	public class FirebaseApp
-	{
-		public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
 	}
 }
 

@@ -68,8 +68,6 @@ namespace Spine
 			return e;
 		}
 
-		public void ClearTracks() { m_Current.Clear(); m_Queue.Clear(); }
-
 		public void Update(float delta)
 		{
 			foreach (var track in new List<int>(m_Current.Keys))
@@ -136,7 +134,6 @@ namespace Spine
 		public void SetSkin(Skin skin) { Skin = skin; }
 		public void SetSkin(string name) { Skin = new Skin(name); }
 		public void SetSlotsToSetupPose() { }
-		public void SetToSetupPose() { }
 	}
 }
 

@@ -177,6 +177,8 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			// A paused application runs no frames until it resumes.
+			if (s_Paused) return;
 			Time.frameCount++;
 			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
@@ -207,11 +209,19 @@ namespace UnityEngine
 		public static void Wait(float seconds) { Frames((int)Math.Round(seconds / FrameTime)); }
 
 		// ---- host input ----
+		static bool s_Paused;
+
 		public static void Pause(bool paused)
 		{
 			foreach (var b in s_Behaviours.ToList()) if (!b.m_Destroyed) Call(b, "OnApplicationPause", paused);
-			// A paused application runs no frames until it resumes.
-			if (!paused) Frame();
+			s_Paused = paused;
+			Frame();
+		}
+
+		/// <summary>Sends OnApplicationQuit to every behaviour (Application.Quit calls it).</summary>
+		internal static void Quit()
+		{
+			foreach (var b in s_Behaviours.ToList()) if (!b.m_Destroyed) Call(b, "OnApplicationQuit");
 		}
 
 		public static void Key(string name)
@@ -319,9 +329,6 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode k) { return s_Down.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return false; }
-		public static bool GetKey(KeyCode k) { return s_Down.Contains(k); }
-		public static int touchCount { get { return 0; } }
 	}
 
 	internal static class Cloner
@@ -435,11 +442,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class ResourceRequest : AsyncOperation
-	{
-		public Object asset;
-	}
-
 	/// <summary>
 	/// Resources/ beside the build: NAME.prefab files are prefab definitions (see DESIGN), NAME.txt
 	/// and NAME.bytes are TextAssets; any other asset asked for by name is a blank placeholder.
@@ -471,10 +473,6 @@ namespace UnityEngine
 			s_Cache[key] = o;
 			return o;
 		}
-
-		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path), isDone = true }; }
-		public static void UnloadAsset(Object o) { }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
 	/// <summary>Reads a prefab definition (the indented text format of DESIGN) into an asset hierarchy.</summary>

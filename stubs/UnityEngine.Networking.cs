@@ -15,7 +15,9 @@ namespace UnityEngine.Networking
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
 		internal Task m_Task;
-		public override bool isDone { get { return m_Task.IsCompleted; } }
+		// The frame that waits for the answer holds until it comes (at most the timeout), so a run
+		// does not depend on how fast frames pass on the wall clock.
+		public override bool isDone { get { m_Task.Wait(); return true; } }
 	}
 
 	public class UnityWebRequest
@@ -25,7 +27,6 @@ namespace UnityEngine.Networking
 		public long responseCode { get; private set; }
 		public bool isDone { get; private set; }
 		public bool isError { get; private set; }
-		public bool isNetworkError { get { return isError; } }
 		public string error { get; private set; }
 		public DownloadHandler downloadHandler = new DownloadHandler();
 

@@ -36,7 +36,6 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
@@ -46,7 +45,6 @@ namespace UnityEngine.UI
 	{
 		public string text = string.Empty;
 		public int fontSize = 14;
-		public Font font;
 	}
 
 	public class Image : MaskableGraphic
@@ -164,5 +162,4 @@ namespace UnityEngine.UI
 	public class GridLayoutGroup : LayoutGroup { }
 	public class Mask : MonoBehaviour { }
 	public class Canvas : Behaviour { public int sortingOrder; }
-	public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true; public bool blocksRaycasts = true; }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
 			GameObject go = o is GameObject g ? g : ((Component)o).gameObject;
 			EngineLoop.DestroyObject(go);
 		}
-		public static void DestroyImmediate(Object o) { Destroy(o); }
-		public static void DontDestroyOnLoad(Object o) { }
 
 		public static Object Instantiate(Object original) { return Instantiate(original, null); }
 		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
@@ -189,9 +187,6 @@ namespace UnityEngine
 			EngineLoop.StartCoroutine(co);
 			return co;
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.m_Done = true; }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
-		public static void print(object o) { Debug.Log(o); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -222,8 +217,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? localEulerAngles : m_Parent.eulerAngles + localEulerAngles; }
 			set { localEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
 		}
-		public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-		public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -263,9 +256,6 @@ namespace UnityEngine
 			return cur;
 		}
 		public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
-		public void SetAsFirstSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(0, this); } }
-		public void SetSiblingIndex(int i) { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(Math.Min(i, m_Parent.m_Children.Count), this); } }
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 	}
 
 	public class RectTransform : Transform
@@ -273,7 +263,6 @@ namespace UnityEngine
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 offsetMin;
 		public Vector2 offsetMax;
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 	}
 
@@ -318,17 +307,7 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(a, b, t); }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-	}
-
-	public struct Quaternion
-	{
-		internal Vector3 m_Euler;
-		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(Vector3 e) { return new Quaternion { m_Euler = e }; }
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-		public Vector3 eulerAngles { get { return m_Euler; } }
 	}
 
 	public struct Color
@@ -388,13 +367,9 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
-
 	public static class Application
 	{
 		public static int targetFrameRate;
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath
 		{
 			get
@@ -406,7 +381,13 @@ namespace UnityEngine
 			}
 		}
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		public static event Action quitting;
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			EngineLoop.Quit();
+			if (quitting != null) quitting();
+		}
 	}
 
 	public static class Debug
@@ -452,8 +433,6 @@ namespace UnityEngine
 
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 		public static void Save() { File.WriteAllLines(s_File ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt"), Values.Select(p => p.Key + "\t" + p.Value)); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void SetInt(string key, int v) { Set(key, v.ToString()); }
 		public static void SetFloat(string key, float v) { Set(key, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string v) { Set(key, v); }
@@ -536,7 +515,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 9.6f;
-		public bool orthographic = true;
 		public static Camera main
 		{
 			get
@@ -564,7 +542,6 @@ namespace UnityEngine
 	public class Texture : Object { }
 	public class Material : Object { }
 	public class Shader : Object { }
-	public class Font : Object { }
 	public class TextAsset : Object
 	{
 		public byte[] bytes;
@@ -580,13 +557,11 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		internal bool m_Playing;
-		public bool isPlaying { get { return m_Playing; } }
-		public void Play() { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
-		public void PlayOneShot(AudioClip c) { }
-		void Update() { if (m_Playing && !loop && clip != null && Time.time - m_Start > clip.length) m_Playing = false; }
 		float m_Start;
-		void OnEnable() { m_Start = Time.time; }
+		// A source that does not loop stops once its clip's length has passed since Play().
+		public bool isPlaying { get { return m_Playing && (loop || clip == null || Time.unscaledTime - m_Start < clip.length); } }
+		public void Play() { m_Playing = true; m_Start = Time.unscaledTime; }
+		public void Stop() { m_Playing = false; }
 	}
 
 	public class Renderer : Component
@@ -616,7 +591,6 @@ namespace UnityEngine
 		public float duration = 1f;
 		float m_Start;
 		public bool isPlaying { get { return m_Playing && Time.time - m_Start < duration; } }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { m_Playing = true; m_Start = Time.time; }
 		public void Stop() { m_Playing = false; }
 	}

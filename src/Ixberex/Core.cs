@@ -141,19 +141,15 @@ namespace Ixberex
     {
         EngineEventIDMin = 100000,
         OnApplicationPauseChange,
-        OnApplicationFocusChange,
         OnPanelUpdate,
         BackKeyDown,
-        OnLanguageChange,
         EngineEventIDMax,
     }
 
     public enum SDKEventID
     {
         SDKEventIDMin = 200000,
-        OnAdsInitFinish,
         OnFBLoginEvent,
-        OnFBLogoutEvent,
         OnFBRefreshRankScoreEvent,
         OnPurchaseSuccess,
         OnPurchaseFailed,

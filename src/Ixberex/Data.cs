@@ -117,11 +117,22 @@ namespace Ixberex
             m_Data.ResetDataDirty();
         }
 
+        /// <summary>
+        /// Saves dirty data every second, and when the application pauses or quits.
+        /// </summary>
         public static void EnableAutoSave()
         {
             if (m_AutoSaveTimer > 0)
             {
                 TMonoSingleton<Timer>.S.Cancel(m_AutoSaveTimer);
+            }
+            else
+            {
+                TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationPauseChange, (key, args) =>
+                {
+                    if ((bool)args[0]) Save(false);
+                });
+                Application.quitting += () => Save(false);
             }
             m_AutoSaveTimer = TMonoSingleton<Timer>.S.Post2Really(count => Save(false), 1f, -1);
         }

@@ -181,7 +181,7 @@ namespace Ixberex
         {
             foreach (TDGuide guide in TDGuideTable.dataList)
             {
-                if (IsGuideFinish(guide.id) || m_Triggers.ContainsValue(guide))
+                if (IsGuideFinish(guide.id) || m_Triggers.ContainsValue(guide) || guide == m_RunningGuide)
                 {
                     continue;
                 }

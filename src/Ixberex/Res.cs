@@ -178,8 +178,13 @@ namespace Ixberex
             m_Prefab = prefab;
             m_MaxCount = maxCount;
             m_Strategy = strategy ?? new GameObjectPoolStrategy();
-            m_Root = new GameObject("[Pool]" + name).transform;
-            m_Root.SetParent(parent);
+            // A pool created again under the same name keeps the root that name already has.
+            m_Root = parent.Find("[Pool]" + name);
+            if (m_Root == null)
+            {
+                m_Root = new GameObject("[Pool]" + name).transform;
+                m_Root.SetParent(parent);
+            }
             for (int i = 0; i < initCount; i++)
             {
                 var obj = Object.Instantiate(prefab, m_Root) as GameObject;

@@ -151,8 +151,6 @@ namespace Ixberex
 
     public class UserInfoBase
     {
-        public string userId;
-        public string userName;
         public int score;
     }
 

@@ -21,6 +21,8 @@ namespace SydaTia.Game
             UIDataModule.RegisterStaticPanel();
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.LogoPanel);
             AddCom<StartProcessModule>().onFinish = OnStartProcessFinish;
+            // The bottom toggles send GuidHandHide: the guide's hand closes, its step goes on.
+            TSingleton<EventSystem>.S.Register(EventID.GuidHandHide, (key, args) => TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(EngineUI.GuideHandPanel));
         }
 
         public T AddCom<T>() where T : AbstractModule, new()
@@ -55,13 +57,17 @@ namespace SydaTia.Game
         private void OnStartProcessFinish()
         {
             TMonoSingleton<GameplayMgr>.S.InitGameplay();
-            TMonoSingleton<GameplayMgr>.S.CheckTimeReward();
             TMonoSingleton<NetworkTimer>.S.GetNetTime(OnNetTime);
         }
 
+        /// <summary>
+        /// The time reward is checked once the network time answered (null when offline), so its
+        /// panel knows whether the game is online.
+        /// </summary>
         private void OnNetTime(string time)
         {
             Log.i("Network time: {0}", time ?? "none");
+            TMonoSingleton<GameplayMgr>.S.CheckTimeReward();
         }
 
         private void Update()

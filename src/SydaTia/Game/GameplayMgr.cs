@@ -125,6 +125,7 @@ namespace SydaTia.Game
                         TMonoSingleton<UIMgr>.S.OpenPanel(UIID.TimeRewardPanel, pastMinute);
                     }
 
+                    m_GetTimeReward = true;
                     StartTimeRecord();
                 }
                 else

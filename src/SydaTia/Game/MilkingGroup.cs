@@ -36,7 +36,8 @@ namespace SydaTia.Game
             m_FSM = new MilkingGroupFSM(this);
             m_FSM.RegisterState();
             TSingleton<FarmEvtMgr>.S.RegisterEvt(m_ID, FarmEvtType.MilkBurst);
-            TSingleton<FarmEvtMgr>.S.RegisterEvt(m_ID, FarmEvtType.Bugs);
+            if (!TSingleton<GoodsMgr>.S.IsGroupGoodBought(m_Data, GoodsType.BugCleaner))
+                TSingleton<FarmEvtMgr>.S.RegisterEvt(m_ID, FarmEvtType.Bugs);
             m_FSM.fsmMachine.SetCurrentStateByID<MilkingGroupStateEnum>(MilkingGroupStateEnum.Milking);
         }
 

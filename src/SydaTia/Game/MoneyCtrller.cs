@@ -116,6 +116,7 @@ namespace SydaTia.Game
 
         private void ToEnd()
         {
+            TSingleton<FarmMgr>.S.GroupMoneys.Remove(this.gameObject);
             if (_callback != null)
             {
                 _callback();

@@ -96,5 +96,26 @@ namespace Tests
             TSingleton<UtilityMgr>.S.Vibrate();
             Assert.Equal(before + 1, Handheld.vibrateCount);
         }
+
+        [Step]
+        public void PlayedSoundsAreRemovedAndPopMessagesKeepOnePoolRoot()
+        {
+            EngineLoop.Click("m_BtnSettings");
+            Assert.NotNull(EngineLoop.Find("AudioMgr/Sound:sfx_button"));
+            EngineLoop.Click("SettingPanel/m_BtnClose");
+            EngineLoop.Wait(5);
+            Assert.Null(EngineLoop.Find("AudioMgr/Sound:sfx_button"));
+            Assert.NotNull(EngineLoop.Find("AudioMgr/Music:BGM_MAIN"));
+
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 p = CowPoint();
+                EngineLoop.Tap(p.x, p.y);
+                EngineLoop.Wait(10);
+            }
+            int roots = 0;
+            foreach (Transform t in TMonoSingleton<GameObjectPoolMgr>.S.transform) if (t.name == "[Pool]PopMsgPool") roots++;
+            Assert.Equal(1, roots);
+        }
     }
 }

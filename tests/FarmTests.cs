@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Step]
-        public void TouchingALandedCoinCollectsItAtOnce()
+        public void TouchingALandedCoinCollectsItAtOnceAndUnlistsIt()
         {
             var g = GameFixture.Group;
             Func<GameObject> landed = () => TSingleton<FarmMgr>.S.GroupMoneys.Find(m => m.activeInHierarchy && m.name.StartsWith("FlyMoney_Big"));
@@ -130,6 +130,7 @@ namespace Tests
             EngineLoop.Tap(at.x, at.y);
             EngineLoop.Wait(0.6f);
             Assert.Equal(coins + (long)g.bucket.unitPrice, GameFixture.Coins);
+            Assert.DoesNotContain(coin, TSingleton<FarmMgr>.S.GroupMoneys);
         }
     }
 }

@@ -46,6 +46,8 @@ namespace Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("GAME_WEB_HOST", "127.0.0.1:9");
+            // A returning player's start, a minute after the last play.
+            StampMinutesAgo(DataDir, 1);
             new GameObject("AppLoader").AddComponent<AppLoader>();
             for (int i = 0; i < 600 && TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel) == null; i++) EngineLoop.Frame();
             EngineLoop.Wait(1f);
@@ -79,15 +81,23 @@ namespace Tests
             return TMonoSingleton<CameraControl>.S.gameplayCamera.WorldToScreenPoint(world);
         }
 
+        /// <summary>Writes a last-play stamp MINUTES back into the PlayerPrefs file of dataDir.</summary>
+        public static void StampMinutesAgo(string dataDir, int minutes)
+        {
+            Directory.CreateDirectory(dataDir);
+            long stamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - minutes * 60000L;
+            File.WriteAllText(Path.Combine(dataDir, "playerprefs.txt"), "LastPlayTime\t" + stamp + "\n");
+        }
+
         /// <summary>Runs the host program with the commands on stdin and returns what it printed.</summary>
-        public static string RunHost(string dataDir, string commands)
+        public static string RunHost(string dataDir, string commands, string webHost = "127.0.0.1:9")
         {
             var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"))
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
             };
             psi.Environment["GAME_DATA_DIR"] = dataDir;
-            psi.Environment["GAME_WEB_HOST"] = "127.0.0.1:9";
+            psi.Environment["GAME_WEB_HOST"] = webHost;
             using (var p = Process.Start(psi))
             {
                 p.StandardInput.Write(commands);

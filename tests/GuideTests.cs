@@ -17,9 +17,16 @@ namespace Tests
             var hand = EngineLoop.Find("GuideHandPanel/m_Hand");
             Assert.NotNull(hand);
             Assert.Equal(EngineLoop.Find("BottomBar/m_BtnBuild").transform.position.x, hand.transform.position.x, 3);
-            EngineLoop.Click("BottomBar/m_BtnBuild");
+            // A resume starts the guides again; the running one is not started twice.
+            EngineLoop.Pause(true);
+            EngineLoop.Pause(false);
+            EngineLoop.Click("BottomBar/m_BtnUpgrade");
             Assert.Null(EngineLoop.Find("GuideHandPanel"));
+            Assert.False(GuideModule.IsGuideFinish(1));
+            EngineLoop.Click("BottomBar/m_BtnBuild");
             Assert.True(GuideModule.IsGuideFinish(1));
+            GameFixture.SetCoins(8002);
+            Assert.Null(EngineLoop.Find("GuideHandPanel"));
             EngineLoop.Click("BottomBar/m_BtnBuild");
             EngineLoop.Wait(0.5f);
 

@@ -1,7 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Text;
+using System.Linq;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -15,69 +15,80 @@ namespace Tests
         public void ASecondStartInTheSameFolderRestoresTheFarm()
         {
             string dir = Path.Combine(GameFixture.TempRoot, "save");
-            string first = GameFixture.RunHost(dir, "wait 1\nclick m_BtnSettings\nclick m_RateButton\nclick SettingPanel/m_BtnClose\nwait 1\n" +
-                "click m_BtnUpgrade\nclick item6/btnConfirm\nclick m_BtnBuild\nclick item0/btnConfirm\nwait 2\nscreen\n");
+            // The last purchase is the last command: only the save at quit keeps it.
+            GameFixture.RunHost(dir, "wait 1\nclick m_BtnSettings\nclick m_RateButton\nclick SettingPanel/m_BtnClose\nwait 1\n" +
+                "click m_BtnUpgrade\nclick item6/btnConfirm\nclick m_BtnBuild\nclick item0/btnConfirm\nclick m_BtnStore\nclick item4/btnConfirm\n");
             Assert.True(File.Exists(Path.Combine(dir, "GameData.json")));
-            string second = GameFixture.RunHost(dir, "wait 2\nscreen\nclick m_BtnUpgrade\nscreen\n");
-            Assert.DoesNotContain("first time play", second);
-            string coins = "m_TxtGold \"" + StringHelper.FormatBigMoney(new BigInteger(10000000000000 + 1000 - 100 - 1000)) + "\"";
-            Assert.Contains(coins, first);
-            Assert.Contains(coins, second);
-            Assert.Contains("MilkingGroup0(Clone)/SceneItem_Fangzi", second);
-            Assert.Contains("m_TxtBurstNum \"30\"", second);
-            Assert.Contains("m_TxtRecoverNum \"30\"", second);
-            Assert.Contains("item6/LvlBadge/txtLvl \"Lvl.2\"", second);
+            string[] second = GameFixture.RunHost(dir, "wait 1\nscreen\nwait 130\nscreen\nclick m_BtnUpgrade\nscreen\nclick m_BtnStore\nscreen\n").Split("> screen");
+            Assert.DoesNotContain("first time play", second[0]);
+            Assert.Contains("m_TxtGold \"" + StringHelper.FormatBigMoney(new BigInteger(10000000000000 + 1000 - 100 - 1000 - 5000)) + "\"", second[1]);
+            Assert.Contains("MilkingGroup0(Clone)/SceneItem_Fangzi", second[1]);
+            Assert.Contains("m_TxtBurstNum \"30\"", second[1]);
+            Assert.Contains("m_TxtRecoverNum \"30\"", second[1]);
+            // The bug cleaner bought before the restart still keeps the mosquitoes away.
+            Assert.DoesNotContain("/Mosquito @", second[2]);
+            Assert.Contains("item6/LvlBadge/txtLvl \"Lvl.2\"", second[3]);
+            Assert.Contains("item4/btnConfirm/txtButton \"Unlocked\"", second[4]);
         }
 
         [Step]
-        public void DirtyDataIsSavedUnderTheDataFolder()
+        public void DirtyDataIsSavedEverySecondAndWhenTheGamePauses()
         {
+            string file = Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "GameData.json");
             PlayerInfoMgr.AddCoins(7);
             EngineLoop.Wait(1.1f);
-            string json = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "GameData.json"));
-            Assert.Contains("\"strCoins\": \"" + GameFixture.Coins + "\"", json);
-        }
+            Assert.Contains("\"strCoins\": \"" + GameFixture.Coins + "\"", File.ReadAllText(file));
 
-        static string GetNetTime(string host)
-        {
-            Environment.SetEnvironmentVariable("GAME_WEB_HOST", host);
-            bool done = false;
-            string result = "unset";
-            TMonoSingleton<NetworkTimer>.S.GetNetTime(t => { result = t; done = true; });
-            for (int i = 0; i < 200000 && !done; i++) EngineLoop.Frame();
-            Environment.SetEnvironmentVariable("GAME_WEB_HOST", "127.0.0.1:9");
-            Assert.True(done);
-            return result;
+            PlayerInfoMgr.AddCoins(7);
+            EngineLoop.Pause(true);
+            Assert.Contains("\"strCoins\": \"" + GameFixture.Coins + "\"", File.ReadAllText(file));
+            string milk = GameFixture.Text("m_TxtTotalMilk");
+            EngineLoop.Wait(10);
+            Assert.Equal(milk, GameFixture.Text("m_TxtTotalMilk"));
+            EngineLoop.Pause(false);
         }
 
         [Step]
-        public void NetworkTimeSetsInNetOnlyWhenTheServerAnswers()
+        public void PlayTimeIsStampedEveryMinute()
         {
-            Assert.Null(GetNetTime("127.0.0.1:9"));
-            Assert.False(GameMgr.s_GameInNet);
+            PlayerPrefs.SetString("LastPlayTime", "1");
+            EngineLoop.Wait(61);
+            Assert.True(long.Parse(GameData.LastPlayTimeString) > 1);
+        }
 
-            var listener = new HttpListener();
-            int port = new System.Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            listener.BeginGetContext(ar =>
+        /// <summary>Starts the stand-in clock server on a free port and returns its host:port.</summary>
+        static Process StartClockServer(out string host)
+        {
+            string script = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/clock_server.py"));
+            var p = Process.Start(new ProcessStartInfo("python3", script + " 0") { RedirectStandardOutput = true, UseShellExecute = false });
+            host = "127.0.0.1:" + p.StandardOutput.ReadLine().Split(' ').Last();
+            return p;
+        }
+
+        [Step]
+        public void AStartAfterTimeAwayDoublesTheRewardOnlyOnline()
+        {
+            string commands = "wait 1\nscreen\nclick TimeRewardPanel/m_BtnDoubleGet\nclick TimeRewardPanel/m_BtnGet\nwait 1\nscreen\n";
+            string host;
+            string online;
+            using (var server = StartClockServer(out host))
             {
-                var ctx = listener.EndGetContext(ar);
-                byte[] body = Encoding.UTF8.GetBytes("0=1797589292391");
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            }, null);
-            try
-            {
-                Time.timeScale = 0f;
-                Assert.Equal("1797589292391", GetNetTime("127.0.0.1:" + port));
-                Assert.True(GameMgr.s_GameInNet);
+                string dir = Path.Combine(GameFixture.TempRoot, "online");
+                GameFixture.StampMinutesAgo(dir, 10);
+                online = GameFixture.RunHost(dir, commands, host);
+                server.Kill();
             }
-            finally
-            {
-                Time.timeScale = 1f;
-                listener.Stop();
-            }
+            GameFixture.StampMinutesAgo(Path.Combine(GameFixture.TempRoot, "offline"), 10);
+            string offline = GameFixture.RunHost(Path.Combine(GameFixture.TempRoot, "offline"), commands);
+
+            long reward = long.Parse(System.Text.RegularExpressions.Regex.Match(online, "m_TextGold \"([0-9]+)\"").Groups[1].Value);
+            Assert.Matches("Network time: [0-9]{13}", online);
+            Assert.Contains("Ads stand-in: showing", online);
+            Assert.Contains("m_TxtGold \"" + (1000 + 2 * reward) + "\"", online.Split("> screen")[2]);
+            Assert.Contains("Network time: none", offline);
+            Assert.Contains("m_TextGold \"" + reward + "\"", offline);
+            Assert.Contains("not interactable", offline);
+            Assert.Contains("m_TxtGold \"" + (1000 + reward) + "\"", offline.Split("> screen")[2]);
         }
 
         static void StampMinutesAgo(int minutes)
@@ -88,7 +99,7 @@ namespace Tests
         }
 
         [Step]
-        public void ResumeAfterTimeAwayPaysTheBaseRewardPerMinute()
+        public void ResumeAfterTimeAwayPaysTheBaseRewardPerMinuteOnceOnTheBackKey()
         {
             GameFixture.Frozen(() =>
             {
@@ -97,19 +108,6 @@ namespace Tests
                 StampMinutesAgo(10);
                 Assert.Equal(StringHelper.FormatBigMoney(reward), GameFixture.Text("TimeRewardPanel/m_TextGold"));
                 var coins = GameFixture.Coins;
-                EngineLoop.Click("TimeRewardPanel/m_BtnGet");
-                Assert.Null(EngineLoop.Find("TimeRewardPanel"));
-                Assert.Equal((long)coins + reward, (long)GameFixture.Coins);
-
-                StampMinutesAgo(10);
-                coins = GameFixture.Coins;
-                EngineLoop.Click("TimeRewardPanel/m_BtnDoubleGet");
-                EngineLoop.Frames(2);
-                Assert.Equal((long)coins + 2 * reward, (long)GameFixture.Coins);
-                Assert.Null(EngineLoop.Find("TimeRewardPanel"));
-
-                StampMinutesAgo(10);
-                coins = GameFixture.Coins;
                 EngineLoop.Key("Escape");
                 EngineLoop.Key("Escape");
                 Assert.Equal((long)coins + reward, (long)GameFixture.Coins);

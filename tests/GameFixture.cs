@@ -46,7 +46,8 @@ namespace Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("GAME_WEB_HOST", "127.0.0.1:9");
-            // A returning player's start, a minute after the last play.
+            // A last-play stamp a minute back, as after a short first session: the start then takes
+            // the branch that every later start takes.
             StampMinutesAgo(DataDir, 1);
             new GameObject("AppLoader").AddComponent<AppLoader>();
             for (int i = 0; i < 600 && TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel) == null; i++) EngineLoop.Frame();

@@ -86,8 +86,13 @@ namespace Tests
         public static void StampMinutesAgo(string dataDir, int minutes)
         {
             Directory.CreateDirectory(dataDir);
-            long stamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - minutes * 60000L;
-            File.WriteAllText(Path.Combine(dataDir, "playerprefs.txt"), "LastPlayTime\t" + stamp + "\n");
+            File.WriteAllText(Path.Combine(dataDir, "playerprefs.txt"), "LastPlayTime\t" + StampAgo(minutes) + "\n");
+        }
+
+        /// <summary>The game's last-play stamp MINUTES back.</summary>
+        public static string StampAgo(int minutes)
+        {
+            return (long.Parse(UnityExtensions.GetTimeStamp()) - minutes * 60000L).ToString();
         }
 
         /// <summary>Runs the host program with the commands on stdin and returns what it printed.</summary>

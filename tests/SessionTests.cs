@@ -93,7 +93,7 @@ namespace Tests
 
         static void StampMinutesAgo(int minutes)
         {
-            PlayerPrefs.SetString("LastPlayTime", (long.Parse(UnityExtensions.GetTimeStamp()) - minutes * 60000L).ToString());
+            PlayerPrefs.SetString("LastPlayTime", GameFixture.StampAgo(minutes));
             EngineLoop.Pause(true);
             EngineLoop.Pause(false);
         }

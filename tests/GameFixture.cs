@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Ixberex;
 using SydaTia.Game;
@@ -93,6 +94,15 @@ namespace Tests
         public static string StampAgo(int minutes)
         {
             return (long.Parse(UnityExtensions.GetTimeStamp()) - minutes * 60000L).ToString();
+        }
+
+        /// <summary>Starts the host once in dataDir so that it saves, then sets the saved coins and item counts.</summary>
+        public static void SeedSave(string dataDir, string coins, int items)
+        {
+            RunHost(dataDir, "wait 1\n");
+            string file = Path.Combine(dataDir, "GameData.json");
+            string json = Regex.Replace(File.ReadAllText(file), "\"strCoins\": \"\\d+\"", "\"strCoins\": \"" + coins + "\"");
+            File.WriteAllText(file, Regex.Replace(json, "\"(burst|drier|recover)Num\": \\d+", "\"$1Num\": " + items));
         }
 
         /// <summary>Runs the host program with the commands on stdin and returns what it printed.</summary>

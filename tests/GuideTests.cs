@@ -31,13 +31,14 @@ namespace Tests
             EngineLoop.Wait(0.5f);
 
             string dir = Path.Combine(GameFixture.TempRoot, "guide");
-            string rich = "click m_BtnSettings\nclick m_RateButton\nclick SettingPanel/m_BtnClose\nwait 1\nscreen\n";
-            string[] first = GameFixture.RunHost(dir, "wait 1\nscreen\n" + rich + "click m_BtnBuild\nwait 1\nscreen\n").Split("> screen");
+            GameFixture.SeedSave(dir, "10000000000000", 0);
+            // The trigger looks at the coins only when they change: here at the first sale.
+            string[] first = GameFixture.RunHost(dir, "wait 1\nscreen\nwait 30\nscreen\nclick m_BtnBuild\nwait 1\nscreen\n").Split("> screen");
             Assert.DoesNotContain("GuideHandPanel", first[1]);
             Assert.Contains("UIMgr/GuideHandPanel/m_Hand", first[2]);
             Assert.DoesNotContain("GuideHandPanel", first[3]);
-            string second = GameFixture.RunHost(dir, "wait 1\n" + rich);
-            Assert.Contains("m_TxtGold \"20T\"", second);
+            string second = GameFixture.RunHost(dir, "wait 1\nscreen\n");
+            Assert.Contains("m_TxtGold \"10T\"", second);
             Assert.DoesNotContain("GuideHandPanel", second);
         }
 

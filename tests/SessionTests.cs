@@ -15,13 +15,15 @@ namespace Tests
         public void ASecondStartInTheSameFolderRestoresTheFarm()
         {
             string dir = Path.Combine(GameFixture.TempRoot, "save");
-            // The last purchase is the last command: only the save at quit keeps it.
-            GameFixture.RunHost(dir, "wait 1\nclick m_BtnSettings\nclick m_RateButton\nclick SettingPanel/m_BtnClose\nwait 1\n" +
+            GameFixture.SeedSave(dir, "10000000000000", 30);
+            // The rate button opens the store page and grants nothing. The last purchase is the
+            // last command: only the save at quit keeps it.
+            string first = GameFixture.RunHost(dir, "wait 1\nclick m_BtnSettings\nclick m_RateButton\nclick SettingPanel/m_BtnClose\nwait 1\n" +
                 "click m_BtnUpgrade\nclick item6/btnConfirm\nclick m_BtnBuild\nclick item0/btnConfirm\nclick m_BtnStore\nclick item4/btnConfirm\n");
-            Assert.True(File.Exists(Path.Combine(dir, "GameData.json")));
+            Assert.Contains("OpenURL market://details?id=", first);
             string[] second = GameFixture.RunHost(dir, "wait 1\nscreen\nwait 130\nscreen\nclick m_BtnUpgrade\nscreen\nclick m_BtnStore\nscreen\n").Split("> screen");
             Assert.DoesNotContain("first time play", second[0]);
-            Assert.Contains("m_TxtGold \"" + StringHelper.FormatBigMoney(new BigInteger(10000000000000 + 1000 - 100 - 1000 - 5000)) + "\"", second[1]);
+            Assert.Contains("m_TxtGold \"" + StringHelper.FormatBigMoney(new BigInteger(10000000000000 - 100 - 1000 - 5000)) + "\"", second[1]);
             Assert.Contains("MilkingGroup0(Clone)/SceneItem_Fangzi", second[1]);
             Assert.Contains("m_TxtBurstNum \"30\"", second[1]);
             Assert.Contains("m_TxtRecoverNum \"30\"", second[1]);
@@ -54,6 +56,20 @@ namespace Tests
             PlayerPrefs.SetString("LastPlayTime", "1");
             EngineLoop.Wait(61);
             Assert.True(long.Parse(GameData.LastPlayTimeString) > 1);
+        }
+
+        [Step]
+        public void AResumeStartsTheMinuteTimerAnewSoTheRatingPromptComesThreeMinutesLater()
+        {
+            PlayerPrefs.SetFloat("record_rate_1202", 1);
+            EngineLoop.Pause(true);
+            EngineLoop.Pause(false);
+            EngineLoop.Wait(121);
+            Assert.Null(EngineLoop.Find("SuggestionPanel"));
+            EngineLoop.Wait(60);
+            Assert.NotNull(EngineLoop.Find("SuggestionPanel"));
+            EngineLoop.Click("SuggestionPanel/m_BtnClose");
+            EngineLoop.Wait(0.5f);
         }
 
         /// <summary>Starts the stand-in clock server on a free port and returns its host:port.</summary>
@@ -109,9 +125,8 @@ namespace Tests
                 Assert.Equal(StringHelper.FormatBigMoney(reward), GameFixture.Text("TimeRewardPanel/m_TextGold"));
                 var coins = GameFixture.Coins;
                 EngineLoop.Key("Escape");
+                Assert.Null(EngineLoop.Find("TimeRewardPanel"));
                 EngineLoop.Key("Escape");
-                Assert.Equal((long)coins + reward, (long)GameFixture.Coins);
-                EngineLoop.Click("TimeRewardPanel/m_BtnGet");
                 Assert.Equal((long)coins + reward, (long)GameFixture.Coins);
 
                 StampMinutesAgo(4);
@@ -120,7 +135,7 @@ namespace Tests
         }
 
         [Step]
-        public void SettingsStoreTheTogglesAndTheRateButtonGrants()
+        public void SettingsStoreTheToggles()
         {
             EngineLoop.Click("m_BtnSettings");
             Assert.NotNull(EngineLoop.Find("MaskPanel"));
@@ -136,15 +151,6 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("BuzzState", 1));
             Assert.False(TMonoSingleton<AudioMgr>.S.isSoundEnable);
             Assert.False(EngineLoop.Find("AudioMgr/Music:BGM_MAIN").GetComponent<AudioSource>().isPlaying);
-
-            GameFixture.Frozen(() =>
-            {
-                var coins = GameFixture.Coins;
-                int burst = GameFixture.Farm.burstNum;
-                EngineLoop.Click("m_RateButton");
-                Assert.Equal((long)coins + 10000000000000, (long)GameFixture.Coins);
-                Assert.Equal(burst + 30, (int)GameFixture.Farm.burstNum);
-            });
 
             EngineLoop.Click("m_SoundToggle");
             EngineLoop.Click("m_MusicToggle");

@@ -17,6 +17,11 @@ namespace Tests
             Assert.Matches("m_TxtTotalMilk \"[0-9]+/100\"", boot);
             Assert.Contains("AudioMgr/Music:BGM_MAIN\n", boot);
             Assert.NotNull(GameFixture.Panel<GamingPanel>(UIID.GamingPanel));
+
+            // With the one cow, tapping its face in the pick bar leaves the bar at its start.
+            EngineLoop.Click("m_ToggleGrp/m_Item(Clone)/btnPick");
+            EngineLoop.Wait(0.3f);
+            Assert.Equal(0f, EngineLoop.Find("m_Scroll").GetComponent<UnityEngine.UI.ScrollRect>().horizontalNormalizedPosition);
         }
 
         [Step]

@@ -32,6 +32,7 @@ namespace Tests
                 Assert.Equal(1000 - (long)price, (long)GameFixture.Coins);
                 Assert.Equal(lvl + 1, PlayerInfoMgr.GetGroupUpgradeLvl(0, GroupUpgradeType.BucketVolume));
                 Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.BucketVolume) + (int)g.GetSceneAttrByType(GroupUpgradeType.BucketVolume), g.bucket.Capacity);
+                Assert.Equal(g.groupData.GetUpdateData(GroupUpgradeType.UnitPrice) * g.bucket.Capacity, g.bucket.unitPrice);
                 Assert.Equal("Lvl." + (lvl + 2), Row(6, "LvlBadge/txtLvl"));
 
                 GameFixture.SetCoins(0);
@@ -103,6 +104,32 @@ namespace Tests
             EngineLoop.Find("m_ToggleGrp").transform.GetChild(0).GetComponent<CowFaceItem>().btnPick.isOn = true;
             EngineLoop.Wait(1f);
             Assert.Equal(0, TSingleton<FarmMgr>.S.CurGroupIndex);
+        }
+
+        [Step]
+        public void TheOpenSceneButtonSwitchesOnceAndASwitchEndsTheDroppingCoins()
+        {
+            // Rows drawn again on each tab switch still send the open-scene events once.
+            OpenTab("m_BtnUpgrade");
+            OpenTab("m_BtnField");
+            EngineLoop.Click("item2/btnConfirm");
+            Assert.Equal("Locked", Row(2, "btnConfirm/txtButton"));
+            int sent = 0;
+            OnEvent count = (key, param) => sent++;
+            TSingleton<EventSystem>.S.Register(EventID.OpenBuildField, count);
+            EngineLoop.Click("item2/btnOpenScene");
+            TSingleton<EventSystem>.S.UnRegister(EventID.OpenBuildField, count);
+            Assert.Equal(1, sent);
+            Assert.True(EngineLoop.Find("BottomBar/m_BtnBuild").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.Equal(1, TSingleton<FarmMgr>.S.CurGroupIndex);
+
+            // A coin still dropping when the player switches group ends there and is never listed.
+            MoneyCtrller coin = null;
+            RunUntil(() => (coin = System.Array.Find(GameFixture.Group.GetComponentsInChildren<MoneyCtrller>(), m => !TSingleton<FarmMgr>.S.GroupMoneys.Contains(m.gameObject))) != null, 200);
+            EngineLoop.Find("m_ToggleGrp").transform.GetChild(0).GetComponent<CowFaceItem>().btnPick.isOn = true;
+            EngineLoop.Wait(1f);
+            Assert.Equal(0, TSingleton<FarmMgr>.S.CurGroupIndex);
+            Assert.DoesNotContain(coin.gameObject, TSingleton<FarmMgr>.S.GroupMoneys);
         }
 
         [Step]

@@ -15,7 +15,7 @@ namespace SydaTia {
 			public virtual void Tick(float deltaTime)
 			{
 				if (m_FSM != null) {
-					m_FSM.fsmMachine.UpdateState(Time.deltaTime);
+					m_FSM.fsmMachine.UpdateState(deltaTime);
 				}
 			}
 

@@ -44,7 +44,7 @@ namespace SydaTia.Game
 			{
 				int groupid = (int)param[0];
 				GroupUpgradeType type = (GroupUpgradeType)param[1];
-				if (groupid != m_ID || type != GroupUpgradeType.UnitPrice)
+				if (groupid != m_ID || (type != GroupUpgradeType.UnitPrice && type != GroupUpgradeType.BucketVolume))
 				{
 					updateCapacity = false;
 				}

@@ -188,11 +188,11 @@ namespace SydaTia.Game
 					value *= TDConstTable.QueryInt(ConstType.BURST_ITEM_RATIO, 5);
 				}
                 this.m_Current += value * this.m_ProductRatio * m_LevelupRatio;
-				m_Data.SetCowMilkNum(m_Current);
                 if (m_Current >= m_Capacity) {
                     m_Current = m_Capacity;
 					resFull = true;
                 }
+				m_Data.SetCowMilkNum(m_Current);
             } else {
 				resFull = true;
 			}
@@ -230,6 +230,7 @@ namespace SydaTia.Game
 
 		public void Relive() {
 			m_Current = m_Capacity;
+			m_Data.SetCowMilkNum(m_Current);
 			TMonoSingleton<EffectContol>.S.PlayEffect(this.transform.position, "Eff_Recover");
 			TSingleton<EventSystem>.S.Send<EventID>(EventID.MilkRecover);
 		}

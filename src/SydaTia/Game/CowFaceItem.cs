@@ -69,7 +69,7 @@ namespace SydaTia.Game
 				TSingleton<FarmMgr>.S.SwitchGroup(m_ItemId, true);
 				
 				float targetValue =
-					Mathf.Clamp01(TSingleton<FarmMgr>.S.CurGroupIndex * 1.0f / (TSingleton<FarmMgr>.S.CurGroupCount - 1));
+					Mathf.Clamp01(TSingleton<FarmMgr>.S.CurGroupIndex * 1.0f / Mathf.Max(1f, TSingleton<FarmMgr>.S.CurGroupCount - 1));
 				m_Scroll.DOKill();
 				m_Scroll.DoScrollHorizontal(targetValue, 0.25f);
 			}

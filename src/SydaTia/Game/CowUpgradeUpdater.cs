@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine.UI;
 
@@ -137,9 +138,9 @@ namespace SydaTia.Game
             TDCows od = TDCowsTable.GetData(item.ItemId);
             // cowStar holds three '|'-separated fill amounts, one per star image.
             string[] star = od.cowStar.Split('|');
-            item.imgStar1.fillAmount = float.Parse(star[0]);
-            item.imgStar2.fillAmount = float.Parse(star[1]);
-            item.imgStar3.fillAmount = float.Parse(star[2]);
+            item.imgStar1.fillAmount = float.Parse(star[0], CultureInfo.InvariantCulture);
+            item.imgStar2.fillAmount = float.Parse(star[1], CultureInfo.InvariantCulture);
+            item.imgStar3.fillAmount = float.Parse(star[2], CultureInfo.InvariantCulture);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace SydaTia.Game {
 			var data = DataClassHandler<GameData>.data.farmData.InitGroupData (m_GroupIndex);
 			CreateNewGroup (data);
 			//查看刚解锁的组是否应该移动镜头位置到中间
-			SwitchGroup (m_GroupIndex, m_Inited);
+			SwitchGroup (m_GroupIndex - 1, m_Inited);
 		}
 
 		//创建新挤奶区域（通过存储的数据创建多个挤奶区域）

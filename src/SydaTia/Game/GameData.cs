@@ -74,6 +74,7 @@ namespace SydaTia.Game
 		public void ResetData()
 		{
 			farmData.ResetDataDirty();
+			strCoins = null;
 			InitWithEmptyData();
 		}
 

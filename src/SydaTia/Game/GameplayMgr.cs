@@ -52,6 +52,7 @@ namespace SydaTia.Game
             // Runs once right away so data is saved and stamped at the start, not only when the
             // repeating timer first fires.
             OnGameTimeRecord(0);
+            TMonoSingleton<Timer>.S.Cancel(m_GameplayTimer);
             m_GameplayTimer = TMonoSingleton<Timer>.S.Post2Really(OnGameTimeRecord, 60, -1);
         }
 

@@ -305,7 +305,7 @@ namespace SydaTia.Game
 			int lvl = GetUpgradeLvl(type);
 			var upgrades = TDGroupUpgradesTable.GetTypeUpgrades(groupId);
 
-			BigInteger result = (BigInteger)(long)(upgrades[(int)type].upPrice.GetPowNumber(lvl) * (long)upgrades[(int)type].initPirce);
+			BigInteger result = (BigInteger)(upgrades[(int)type].upPrice.GetPowNumber(lvl) * (long)upgrades[(int)type].initPirce);
 			return result;
 		}
 
@@ -340,7 +340,7 @@ namespace SydaTia.Game
 				}
 				else
 				{
-					powSpacing = upgrades[(int)type].upData.GetPowNumber(lvl);
+					powSpacing = upgrades[(int)type].upData.GetPowNumber(lvl - upgrades[(int)type].lvLimit3) * (upgrades[(int)type].upData - upgrades[(int)type].decrease3).GetPowNumber(upgrades[(int)type].lvLimit3 - upgrades[(int)type].lvLimit2) * powRate2;
 				}
 
 				d = powSpacing * upgrades[(int)type].initData;

@@ -78,6 +78,7 @@ namespace SydaTia.Game
             {
                 _eState = MoneyState.Collect;
                 TSingleton<FarmMgr>.S.GroupMoneys.Remove(this.gameObject);
+                transform.DOKill();
                 ToEnd();
                 return;
             }

@@ -91,14 +91,11 @@ namespace SydaTia.Game
             TMonoSingleton<AudioMgr>.S.PlaySound(SoundButton.defaultClickSound);
         }
         /// <summary>
-        /// The rate button grants coins and adds 30 each to the burst, drier and recover counts.
+        /// The rate button opens the store's rating page.
         /// </summary>
         void OnRateButtonClick()
         {
-            PlayerInfoMgr.AddCoins(10000000000000);
-            DataClassHandler<GameData>.data.farmData.AddBurstNum(30);
-            DataClassHandler<GameData>.data.farmData.AddDrierNum(30);
-            DataClassHandler<GameData>.data.farmData.AddRecoverNum(30);
+            TSingleton<SocialMgr>.S.OpenMarketRatePage();
         }
 
         protected override void OnPanelHideComplete()

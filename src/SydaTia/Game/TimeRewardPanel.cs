@@ -63,6 +63,7 @@ namespace SydaTia.Game
         public override BackKeyCodeResult OnBackKeyDown()
         {
             TakeGolds(m_Golds);
+            CloseSelfPanel();
             return BackKeyCodeResult.PROCESS_AND_BLOCK;
         }
         //领取加倍点金币给的金币

@@ -66,6 +66,7 @@ namespace SydaTia.Game
             imgMask.gameObject.SetActive(false);
             imgStarCon.gameObject.SetActive(false);
             //特殊处理
+            btnOpenScene.onClick.RemoveListener(ClickOpenScene);
             btnOpenScene.onClick.AddListener(ClickOpenScene);
             btnOpenScene.gameObject.SetActive(false);
             m_ItemId   = index;

@@ -102,7 +102,7 @@ namespace SydaTia.Game
         private string GetCowDesc(int index)
         {
             Dictionary<int, TDGroupUpgrades> upgrades = TDGroupUpgradesTable.GetTypeUpgrades(index);
-            float LVAtt = upgrades[4].initData;
+            float LVAtt = upgrades[(int)GroupUpgradeType.Capacity].initData;
             string format = TDLanguageTable.Get(string.Concat("Cow_", index, "_Desc"));
             return string.Format(format, (int)LVAtt);
         }

@@ -46,7 +46,7 @@ namespace SydaTia.Game
 		{
 			groupId = id;
 			cowLastState = 0;
-			curMilkNum = TDGroupUpgradesTable.GetTypeUpgrades(id)[4].initData;
+			curMilkNum = TDGroupUpgradesTable.GetTypeUpgrades(id)[(int)GroupUpgradeType.Capacity].initData;
 			curBucketNum = 0;
 			curSellingMilk = 0;
 			curVehicleNum = 0;
@@ -288,10 +288,10 @@ namespace SydaTia.Game
 		{
 			int lvlRate = TDConstTable.QueryInt(ConstType.LEVELUP_RATE, 2);
 			List<TDGroupUpgrades> upgrades = TDGroupUpgradesTable.GetUpgrades(groupId);
-			int lvlLimitBody = upgrades[9].lvlLimit;
-			int lvlLimitHead = upgrades[8].lvlLimit;
-			int lvlLimitFoot = upgrades[11].lvlLimit;
-			int lvlLimitTail = upgrades[10].lvlLimit;
+			int lvlLimitBody = upgrades[(int)GroupUpgradeType.Ep_Body].lvlLimit;
+			int lvlLimitHead = upgrades[(int)GroupUpgradeType.Ep_Head].lvlLimit;
+			int lvlLimitFoot = upgrades[(int)GroupUpgradeType.Ep_Foot].lvlLimit;
+			int lvlLimitTail = upgrades[(int)GroupUpgradeType.Ep_Tail].lvlLimit;
 			bool flag = ((ep_head + 1) * lvlRate <= cowCapacityLvl && ep_head < lvlLimitHead)
 				|| ((ep_body + 1) * lvlRate <= cowClickMilkLvl && ep_body < lvlLimitBody)
 				|| ((ep_tail + 1) * lvlRate <= bucketCapacityLvl && ep_tail < lvlLimitTail)

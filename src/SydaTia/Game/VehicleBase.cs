@@ -39,7 +39,7 @@ namespace SydaTia.Game
             }
             if (flag)
             {
-                m_Capacity = (int)((int)m_Data.vehicleCapacityLvl * m_UpgradeConfs[7].upData + m_UpgradeConfs[7].initData)+ (int)TSingleton<FarmMgr>.S.GetGroup(m_ID).GetSceneAttrByType(GroupUpgradeType.VehicleVolume);
+                m_Capacity = (int)((int)m_Data.vehicleCapacityLvl * m_UpgradeConfs[(int)GroupUpgradeType.VehicleVolume].upData + m_UpgradeConfs[(int)GroupUpgradeType.VehicleVolume].initData)+ (int)TSingleton<FarmMgr>.S.GetGroup(m_ID).GetSceneAttrByType(GroupUpgradeType.VehicleVolume);
             }
         }
 
@@ -101,7 +101,7 @@ namespace SydaTia.Game
             (m_EntityModel as VehicleModel).Move(true);
             transform.DOLocalMoveX(-10, 3).SetEase(Ease.InOutSine).OnComplete(() =>
             {
-                float speedValue = (int)m_Data.vehicleSpeedLvl * m_UpgradeConfs[5].upData + m_UpgradeConfs[5].initData + TSingleton<FarmMgr>.S.GetGroup(m_ID).GetSceneAttrByType(GroupUpgradeType.VehicleTime);
+                float speedValue = (int)m_Data.vehicleSpeedLvl * m_UpgradeConfs[(int)GroupUpgradeType.VehicleTime].upData + m_UpgradeConfs[(int)GroupUpgradeType.VehicleTime].initData + TSingleton<FarmMgr>.S.GetGroup(m_ID).GetSceneAttrByType(GroupUpgradeType.VehicleTime);
                 TSingleton<EventSystem>.S.Send<EventID>(EventID.ShowCarLeaveImg, m_ID, speedValue);
                 transform.DOLocalMoveX(-11, speedValue).OnComplete(() =>
                 {

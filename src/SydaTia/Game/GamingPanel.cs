@@ -193,8 +193,8 @@ namespace SydaTia.Game
 
 		private void CheckCowUnlock()
 		{
-			bool flag = TSingleton<FarmMgr>.S.GetGroup(DataClassHandler<GameData>.data.farmData.milkingGroupLvls.Count - 1) != null && TSingleton<FarmMgr>.S.GetGroup(DataClassHandler<GameData>.data.farmData.milkingGroupLvls.Count - 1).IsSceneItemsAllBuit();
-			if (flag && !this.m_IsShaking_BtnField)
+			bool lastGroupBuilt = TSingleton<FarmMgr>.S.GetGroup(DataClassHandler<GameData>.data.farmData.milkingGroupLvls.Count - 1) != null && TSingleton<FarmMgr>.S.GetGroup(DataClassHandler<GameData>.data.farmData.milkingGroupLvls.Count - 1).IsSceneItemsAllBuit();
+			if (lastGroupBuilt && !this.m_IsShaking_BtnField)
 			{
 				this.m_BtnField.transform.DOShakePosition(2f, new Vector3(0f, 10f, 0f), 10, 90f, false).SetEase(Ease.InQuad).OnComplete(delegate
 				{
@@ -202,7 +202,7 @@ namespace SydaTia.Game
 				});
 				this.m_IsShaking_BtnField = true;
 			}
-			else if (this.m_IsShaking_BtnField && !flag)
+			else if (this.m_IsShaking_BtnField && !lastGroupBuilt)
 			{
 				this.m_BtnField.transform.DOKill(false);
 				this.m_IsShaking_BtnField = false;
@@ -229,9 +229,9 @@ namespace SydaTia.Game
 			if (this.m_CtcList.ContainsKey(TSingleton<FarmMgr>.S.CurGroupIndex))
 			{
 				CarTimeController carTimeController = this.m_CtcList[TSingleton<FarmMgr>.S.CurGroupIndex];
-				bool flag = carTimeController.TimerRunning && carTimeController.GroupId == TSingleton<FarmMgr>.S.CurGroupIndex;
-				this.SetCarImgState(flag);
-				if (flag)
+				bool running = carTimeController.TimerRunning && carTimeController.GroupId == TSingleton<FarmMgr>.S.CurGroupIndex;
+				this.SetCarImgState(running);
+				if (running)
 				{
 					this.SetCarImgTime(carTimeController.TimeCounter);
 					return;
@@ -388,7 +388,7 @@ namespace SydaTia.Game
 			{
 				return;
 			}
-			if ((int)DataClassHandler<GameData>.data.farmData.burstNum > 0)
+			if (DataClassHandler<GameData>.data.farmData.burstNum > 0)
 			{
 				if (TSingleton<FarmMgr>.S.CurGroup.cow.cowState == CowStateEnum.Resting)
 				{
@@ -414,7 +414,7 @@ namespace SydaTia.Game
 		private void OnClickToEmpty()
 		{
 			TMonoSingleton<AudioMgr>.S.PlaySound(SoundButton.defaultClickSound, false, null, -1);
-			if ((int)DataClassHandler<GameData>.data.farmData.drierNum > 0)
+			if (DataClassHandler<GameData>.data.farmData.drierNum > 0)
 			{
 				TSingleton<FarmMgr>.S.DryCurrentCow();
 				TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("UseItem", "UseDrierItem");
@@ -427,7 +427,7 @@ namespace SydaTia.Game
 		private void OnClickRecover()
 		{
 			TMonoSingleton<AudioMgr>.S.PlaySound(SoundButton.defaultClickSound, false, null, -1);
-			if ((int)DataClassHandler<GameData>.data.farmData.recoverNum > 0)
+			if (DataClassHandler<GameData>.data.farmData.recoverNum > 0)
 			{
 				TSingleton<FarmMgr>.S.RecoverCurrentCow();
 				TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("UseItem", "UseRecoverItem");
@@ -526,27 +526,27 @@ namespace SydaTia.Game
 
 		private void ShowCarLeaveImg(int key, params object[] param)
 		{
-			int num = int.Parse(param[0].ToString());
-			float num2 = float.Parse(param[1].ToString());
+			int groupId = int.Parse(param[0].ToString());
+			float time = float.Parse(param[1].ToString());
 			CarTimeController carTimeController = null;
-			if (this.m_CtcList.ContainsKey(num))
+			if (this.m_CtcList.ContainsKey(groupId))
 			{
-				carTimeController = this.m_CtcList[num];
+				carTimeController = this.m_CtcList[groupId];
 			}
 			else
 			{
 				carTimeController = new CarTimeController();
-				carTimeController.GroupId = num;
-				this.m_CtcList.Add(num, carTimeController);
+				carTimeController.GroupId = groupId;
+				this.m_CtcList.Add(groupId, carTimeController);
 			}
-			carTimeController.StartCount(num2, new Action<float>(this.SetCarImgTime), delegate
+			carTimeController.StartCount(time, new Action<float>(this.SetCarImgTime), delegate
 			{
 				this.SetCarImgState(false);
 			});
-			if (TSingleton<FarmMgr>.S.CurGroupIndex == num)
+			if (TSingleton<FarmMgr>.S.CurGroupIndex == groupId)
 			{
 				this.SetCarImgState(true);
-				this.SetCarImgTime(num2);
+				this.SetCarImgTime(time);
 			}
 		}
 
@@ -567,39 +567,15 @@ namespace SydaTia.Game
 
 		private void CheckItemTxt()
 		{
-			bool flag = true;
-			if ((int)DataClassHandler<GameData>.data.farmData.burstNum > 0)
-			{
-				flag = true;
-			}
-			else
-			{
-				flag = false;
-			}
-			this.SwitchAdTxt(this.m_ImgBurst.transform, this.m_TxtBurstNum.transform, flag);
-			if ((int)DataClassHandler<GameData>.data.farmData.drierNum > 0)
-			{
-				flag = true;
-			}
-			else
-			{
-				flag = false;
-			}
-			this.SwitchAdTxt(this.m_ImgDry.transform, this.m_TxtDryNum.transform, flag);
-			if ((int)DataClassHandler<GameData>.data.farmData.recoverNum > 0)
-			{
-				flag = true;
-				this.SwitchAdTxt(this.m_ImgRecover.transform, this.m_TxtRecoverNum.transform, flag);
-				return;
-			}
-			flag = false;
-			this.SwitchAdTxt(this.m_ImgRecover.transform, this.m_TxtRecoverNum.transform, flag);
+			this.SwitchAdTxt(this.m_ImgBurst.transform, this.m_TxtBurstNum.transform, DataClassHandler<GameData>.data.farmData.burstNum > 0);
+			this.SwitchAdTxt(this.m_ImgDry.transform, this.m_TxtDryNum.transform, DataClassHandler<GameData>.data.farmData.drierNum > 0);
+			this.SwitchAdTxt(this.m_ImgRecover.transform, this.m_TxtRecoverNum.transform, DataClassHandler<GameData>.data.farmData.recoverNum > 0);
 		}
 
-		private void SwitchAdTxt(Transform t1, Transform t2, bool isShow = true)
+		private void SwitchAdTxt(Transform adImg, Transform numTxt, bool isShow = true)
 		{
-			t1.gameObject.SetActive(!isShow);
-			t2.gameObject.SetActive(isShow);
+			adImg.gameObject.SetActive(!isShow);
+			numTxt.gameObject.SetActive(isShow);
 		}
 
 		private void RotateAdIcon()
@@ -625,33 +601,23 @@ namespace SydaTia.Game
 		{
 			Vector3 targetPos = new Vector3(0f, 0f, 0f);
 			TweenCallback anim = null;
-			string text = name;
-			if (text != null)
+			switch (name)
 			{
-				if (!(text == "Bonus_BurstMilk"))
-				{
-					if (!(text == "Bonus_DryMilk"))
-					{
-						if (text == "Bonus_Recover")
-						{
-							targetPos = base.transform.InverseTransformPoint(this.m_ImgRecover.transform.position);
-							anim = new TweenCallback(this.UpdateRecover);
-							this.m_ImgAdShow.overrideSprite = FindSprite("UI-huiman", true);
-						}
-					}
-					else
-					{
-						targetPos = base.transform.InverseTransformPoint(this.m_ImgDry.transform.position);
-						anim = new TweenCallback(this.UpdateDryMilk);
-						this.m_ImgAdShow.overrideSprite = FindSprite("UI-1-pennaiqi", true);
-					}
-				}
-				else
-				{
-					targetPos = base.transform.InverseTransformPoint(this.m_ImgBurst.transform.position);
-					anim = new TweenCallback(this.UpdateBurst);
-					this.m_ImgAdShow.overrideSprite = FindSprite("UI-1-pennai", true);
-				}
+			case "Bonus_BurstMilk":
+				targetPos = base.transform.InverseTransformPoint(this.m_ImgBurst.transform.position);
+				anim = new TweenCallback(this.UpdateBurst);
+				this.m_ImgAdShow.overrideSprite = FindSprite("UI-1-pennai", true);
+				break;
+			case "Bonus_DryMilk":
+				targetPos = base.transform.InverseTransformPoint(this.m_ImgDry.transform.position);
+				anim = new TweenCallback(this.UpdateDryMilk);
+				this.m_ImgAdShow.overrideSprite = FindSprite("UI-1-pennaiqi", true);
+				break;
+			case "Bonus_Recover":
+				targetPos = base.transform.InverseTransformPoint(this.m_ImgRecover.transform.position);
+				anim = new TweenCallback(this.UpdateRecover);
+				this.m_ImgAdShow.overrideSprite = FindSprite("UI-huiman", true);
+				break;
 			}
 			this.m_ImgAdShow.transform.localPosition = Vector3.zero;
 			this.m_ImgAdShow.transform.localScale = Vector3.zero;

@@ -135,9 +135,9 @@ namespace SydaTia.Game
             item.txtDesc.text = string.Empty;
             item.imgStarCon.SetActive(true);
             item.btnOpenScene.gameObject.SetActive(false);
-            TDCows od = TDCowsTable.GetData(item.ItemId);
+            TDCows cowConf = TDCowsTable.GetData(item.ItemId);
             // cowStar holds three '|'-separated fill amounts, one per star image.
-            string[] star = od.cowStar.Split('|');
+            string[] star = cowConf.cowStar.Split('|');
             item.imgStar1.fillAmount = float.Parse(star[0], CultureInfo.InvariantCulture);
             item.imgStar2.fillAmount = float.Parse(star[1], CultureInfo.InvariantCulture);
             item.imgStar3.fillAmount = float.Parse(star[2], CultureInfo.InvariantCulture);

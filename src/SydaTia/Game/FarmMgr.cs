@@ -230,9 +230,9 @@ namespace SydaTia.Game {
 			pos.z = 0;
 			m_GroundMoneys.ForEach (p => {
 				if (p != null) {
-					var posj = p.transform.position;
-					posj.z = 0;
-					if ((posj - pos).sqrMagnitude <= 0.5f) {
+					var moneyPos = p.transform.position;
+					moneyPos.z = 0;
+					if ((moneyPos - pos).sqrMagnitude <= 0.5f) {
 						p.GetComponent<MoneyCtrller> ().WaitToCollect ();
 					}
 				}

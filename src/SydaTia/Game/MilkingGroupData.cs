@@ -292,11 +292,10 @@ namespace SydaTia.Game
 			int lvlLimitHead = upgrades[(int)GroupUpgradeType.Ep_Head].lvlLimit;
 			int lvlLimitFoot = upgrades[(int)GroupUpgradeType.Ep_Foot].lvlLimit;
 			int lvlLimitTail = upgrades[(int)GroupUpgradeType.Ep_Tail].lvlLimit;
-			bool flag = ((ep_head + 1) * lvlRate <= cowCapacityLvl && ep_head < lvlLimitHead)
+			return ((ep_head + 1) * lvlRate <= cowCapacityLvl && ep_head < lvlLimitHead)
 				|| ((ep_body + 1) * lvlRate <= cowClickMilkLvl && ep_body < lvlLimitBody)
 				|| ((ep_tail + 1) * lvlRate <= bucketCapacityLvl && ep_tail < lvlLimitTail)
 				|| ((ep_foot + 1) * lvlRate <= vehicleCapacityLvl && ep_foot < lvlLimitFoot);
-			return flag;
 		}
 
 		//获取升级费用

@@ -29,15 +29,15 @@ namespace SydaTia.Game
         }
         private void SetCapacity(int key, params object[] param)
         {
-            bool flag = true;
+            bool updateCapacity = true;
             if (param != null && param.Length > 1)
             {
 
                 var curGroupID = (int)param[0];
                 var curGroupUpgradeType = (GroupUpgradeType)param[1];
-                if (curGroupID != m_ID || curGroupUpgradeType != GroupUpgradeType.VehicleVolume) flag = false;
+                if (curGroupID != m_ID || curGroupUpgradeType != GroupUpgradeType.VehicleVolume) updateCapacity = false;
             }
-            if (flag)
+            if (updateCapacity)
             {
                 m_Capacity = (int)((int)m_Data.vehicleCapacityLvl * m_UpgradeConfs[(int)GroupUpgradeType.VehicleVolume].upData + m_UpgradeConfs[(int)GroupUpgradeType.VehicleVolume].initData)+ (int)TSingleton<FarmMgr>.S.GetGroup(m_ID).GetSceneAttrByType(GroupUpgradeType.VehicleVolume);
             }

@@ -77,7 +77,6 @@ namespace SydaTia.Game
             if(_nLastGroupId != TSingleton<FarmMgr>.S.CurGroupIndex)
             {
                 _eState = MoneyState.Collect;
-                TSingleton<FarmMgr>.S.GroupMoneys.Remove(this.gameObject);
                 transform.DOKill();
                 ToEnd();
                 return;
